@@ -2689,6 +2689,21 @@ namespace AddinExpress.AddIns.olImportantMail
         }
 
         /// <summary>
+        /// The text a rule is made of: a mail item's sender address, any other item's Subject.
+        /// The item stays the caller's to release.
+        /// </summary>
+        private string GetStringFromOutlookItem(object item)
+        {
+            Microsoft.Office.Interop.Outlook.MailItem mailItem = item as Microsoft.Office.Interop.Outlook.MailItem;
+            if (mailItem != null)
+            {
+                bool isExchange;
+                return Utils.GetSenderSMTPAddress(mailItem, out isExchange);
+            }
+            return Convert.ToString(item.GetType().InvokeMember("Subject", System.Reflection.BindingFlags.GetProperty, null, item, new object[] { }));
+        }
+
+        /// <summary>
         /// Only plain-text drags are accepted, as a copy. Anything else shows the no-drop cursor.
         /// </summary>
         private void RulesTree_DragOver(object sender, DragEventArgs e)

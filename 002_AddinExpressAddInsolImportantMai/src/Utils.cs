@@ -341,7 +341,7 @@ namespace AddinExpress.AddIns.olImportantMail
               getLanguageID(),
               GetCulture(),
               Environment.OSVersion.VersionString,
-              new CultureInfo(AddinExpress.AddIns.Common.Windows.adxWindows.GetUserDefaultLCID()).EnglishName    
+              new CultureInfo(AddinExpress.AddIns.Common.WinAPI.WinAPI.GetUserDefaultLCID()).EnglishName    
           };
           // Subject and body are escaped separately so their spaces and newlines survive inside
           // the mailto query, while the format string's own ? and & stay literal.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.Skins;
 using DevExpress.UserSkins;
 using DevExpress.XtraEditors;
-using Outlook;
 using AddinExpress.AddIns.Common.WinAPI;
 
 namespace AddinExpress.AddIns.Templates

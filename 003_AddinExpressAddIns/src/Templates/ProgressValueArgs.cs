@@ -81,7 +81,7 @@ namespace AddinExpress.AddIns.Templates
 				pvp.Text = this.text;
 				IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(pvp));
 				Marshal.StructureToPtr(pvp, ptr, false);
-				ProgressForm.MsgProgressCommand.PostMessage(ProgressForm.CurrentHandle, (IntPtr)Command.ProgressValue, ptr);
+				ProgressForm.MsgProgressCommand.PostMessage(ProgressForm.CurrentHandle, (IntPtr)ProgressCommand.cmdParamChanged, ptr);
 			}
 		}
 

@@ -103,6 +103,24 @@ namespace AddinExpress.AddIns.Common.OL
 			return dateTime;
 		}
 
+		public static string GetSMTPAddressViaOutlookObjectModel(Outlook.AddressEntry addressEntry)
+		{
+			string smtpAdress = String.Empty;
+			Outlook.ExchangeUser exchangeUser = null;
+			try
+			{
+				exchangeUser = addressEntry.GetExchangeUser();
+				if (exchangeUser != null)
+					smtpAdress = exchangeUser.PrimarySmtpAddress;
+			}
+			finally
+			{
+				if (exchangeUser != null)
+					Marshal.ReleaseComObject(exchangeUser);
+			}
+			return smtpAdress;
+		}
+
 		public static string GetSMTPAddress(string exchangeAddress)
 		{
 			string smtpAdress = String.Empty;

@@ -8,9 +8,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace AddinExpress.AddIns.olImportantMail
+namespace AddinExpress.AddIns.Common.OL
 {
-	internal class MAPI
+	public class MAPI
 	{
 		#region NATIVE_CONSTANTS
 		/// <summary>
@@ -149,6 +149,50 @@ namespace AddinExpress.AddIns.olImportantMail
 		}
 
 		#endregion
+
+		/// <summary>
+		/// One property as HrGetOneProp returns it: the tag, padding, then the value; a string
+		/// property's value is a pointer to its text.
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
+		public struct SPropValue
+		{
+			public uint ulPropTag;
+			public uint dwAlignPad;
+			public long Value;
+		}
+
+		[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("00020309-0000-0000-C000-000000000046")]
+		public interface IAddrBook
+		{
+			int GetLastError(int hResult, uint ulFlags, out IntPtr lppMAPIError);
+			int SaveChanges(uint ulFlags);
+			int GetProps(IntPtr lpPropTagArray, uint ulFlags, out uint lpcValues, out IntPtr lppPropArray);
+			int GetPropList(uint ulFlags, out IntPtr lppPropTagArray);
+			int OpenProperty(uint ulPropTag, IntPtr lpiid, uint ulInterfaceOptions, uint ulFlags, out IntPtr lppUnk);
+			int SetProps(uint cValues, IntPtr lpPropArray, out IntPtr lppProblems);
+			int DeleteProps(IntPtr lpPropTagArray, out IntPtr lppProblems);
+			int CopyTo(uint ciidExclude, IntPtr rgiidExclude, IntPtr lpExcludeProps, uint ulUIParam, IntPtr lpProgress, IntPtr lpInterface, IntPtr lpDestObj, uint ulFlags, out IntPtr lppProblems);
+			int CopyProps(IntPtr lpIncludeProps, uint ulUIParam, IntPtr lpProgress, IntPtr lpInterface, IntPtr lpDestObj, uint ulFlags, out IntPtr lppProblems);
+			int GetNamesFromIDs(ref IntPtr lppPropTags, IntPtr lpPropSetGuid, uint ulFlags, out uint lpcPropNames, out IntPtr lpppPropNames);
+			int GetIDsFromNames(uint cPropNames, IntPtr lppPropNames, uint ulFlags, out IntPtr lppPropTags);
+			int OpenEntry(uint cbEntryID, IntPtr lpEntryID, IntPtr lpInterface, uint ulFlags, out uint lpulObjType, out IntPtr lppUnk);
+			int CompareEntryIDs(uint cbEntryID1, IntPtr lpEntryID1, uint cbEntryID2, IntPtr lpEntryID2, uint ulFlags, out uint lpulResult);
+			int Advise(uint cbEntryID, IntPtr lpEntryID, uint ulEventMask, IntPtr lpAdviseSink, out uint lpulConnection);
+			int Unadvise(uint ulConnection);
+			int CreateOneOff(string lpszName, string lpszAdrType, string lpszAddress, uint ulFlags, out uint lpcbEntryID, out IntPtr lppEntryID);
+			int NewEntry(uint ulUIParam, uint ulFlags, uint cbEIDContainer, IntPtr lpEIDContainer, uint cbEIDNewEntryTpl, IntPtr lpEIDNewEntryTpl, out uint lpcbEIDNewEntry, out IntPtr lppEIDNewEntry);
+			int ResolveName(uint ulUIParam, uint ulFlags, string lpszNewEntryTitle, IntPtr lpAdrList);
+		}
+
+		[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("00020300-0000-0000-C000-000000000046")]
+		public interface IMAPISession
+		{
+			int GetLastError(int hResult, uint ulFlags, out IntPtr lppMAPIError);
+			int GetMsgStoresTable(uint ulFlags, out IntPtr lppTable);
+			int OpenMsgStore(uint ulUIParam, uint cbEntryID, IntPtr lpEntryID, IntPtr lpInterface, uint ulFlags, out IntPtr lppMDB);
+			int OpenAddressBook(uint ulUIParam, IntPtr lpInterface, uint ulFlags, out IntPtr lppAdrBook);
+		}
 
 		#endregion
 

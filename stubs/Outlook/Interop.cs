@@ -1,0 +1,149 @@
+/*
+ * Stand-in for the mail client's interop types (namespaces Microsoft.Office.Interop.Outlook and
+ * Microsoft.Office.Core): the interfaces and enums the add-in calls, with only the members it uses.
+ * The classes in Store.cs implement them over a folder on disk.
+ */
+using System;
+
+namespace Microsoft.Office.Core
+{
+    public enum MsoAppLanguageID
+    {
+        msoLanguageIDInstall = 1,
+        msoLanguageIDUI = 2,
+        msoLanguageIDHelp = 3
+    }
+
+    public interface LanguageSettings
+    {
+        int get_LanguageID(MsoAppLanguageID Id);
+    }
+}
+
+namespace Microsoft.Office.Interop.Outlook
+{
+    public enum OlDefaultFolders
+    {
+        olFolderDeletedItems = 3,
+        olFolderOutbox = 4,
+        olFolderSentMail = 5,
+        olFolderInbox = 6
+    }
+
+    public enum OlItemType
+    {
+        olMailItem = 0
+    }
+
+    public enum OlPane
+    {
+        olOutlookBar = 1,
+        olFolderList = 2,
+        olPreview = 3,
+        olNavigationPane = 4
+    }
+
+    public interface _Application
+    {
+        NameSpace GetNamespace(string Type);
+        NameSpace Session { get; }
+        Microsoft.Office.Core.LanguageSettings LanguageSettings { get; }
+        Explorer ActiveExplorer();
+        string Name { get; }
+    }
+
+    public interface NameSpace
+    {
+        object GetItemFromID(string EntryIDItem, object EntryIDStore);
+        Folders Folders { get; }
+        MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
+        SyncObjects SyncObjects { get; }
+        Recipient CreateRecipient(string RecipientName);
+    }
+
+    public interface Folders
+    {
+        int Count { get; }
+        MAPIFolder this[object Index] { get; }
+    }
+
+    public interface MAPIFolder
+    {
+        string Name { get; }
+        string EntryID { get; }
+        string FolderPath { get; }
+        Folders Folders { get; }
+        Items Items { get; }
+        OlItemType DefaultItemType { get; }
+        object Parent { get; }
+    }
+
+    public interface _Items
+    {
+        Items Restrict(string Filter);
+        int Count { get; }
+        object this[object Index] { get; }
+    }
+
+    public interface Items : _Items
+    {
+    }
+
+    public interface MailItem
+    {
+        string Subject { get; }
+        string Body { get; }
+        string SenderName { get; }
+        string SenderEmailAddress { get; }
+        string SenderEmailType { get; }
+        DateTime ReceivedTime { get; }
+        string EntryID { get; }
+        object Parent { get; }
+        bool Sent { get; }
+        string ReceivedByName { get; }
+        bool UnRead { get; set; }
+        void Display(object Modal);
+    }
+
+    public interface Explorer
+    {
+        MAPIFolder CurrentFolder { get; set; }
+        Selection Selection { get; }
+        bool IsPaneVisible(OlPane Pane);
+        void Display();
+    }
+
+    public interface Selection
+    {
+        int Count { get; }
+        object this[object Index] { get; }
+    }
+
+    public interface Recipient
+    {
+        AddressEntry AddressEntry { get; }
+    }
+
+    public interface AddressEntry
+    {
+        object MAPIOBJECT { get; }
+        ExchangeUser GetExchangeUser();
+    }
+
+    public interface ExchangeUser
+    {
+        string PrimarySmtpAddress { get; }
+    }
+
+    public interface SyncObjects
+    {
+        int Count { get; }
+        SyncObject this[object Index] { get; }
+    }
+
+    public interface SyncObject
+    {
+        string Name { get; }
+        void Start();
+    }
+}
