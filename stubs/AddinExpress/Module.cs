@@ -46,8 +46,53 @@ namespace AddinExpress.MSO
 
         public ADXAddinModule() { CurrentInstance = this; }
 
-        public static void ADXRegister(Type t) { }
-        public static void ADXUnregister(Type t) { }
+        private const string AddinsKey = @"Software\Microsoft\Office\Outlook\Addins\";
+
+        /// <summary>
+        /// Registers the add-in as an installer would: the client's add-in key under its ProgId
+        /// and the module's own settings key.
+        /// </summary>
+        public static void ADXRegister(Type t)
+        {
+            string progId = ((System.Runtime.InteropServices.ProgIdAttribute)Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute))).Value;
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AddinsKey + progId))
+            {
+                key.SetValue("LoadBehavior", 3, Microsoft.Win32.RegistryValueKind.DWord);
+                key.SetValue("Type", t.AssemblyQualifiedName);
+            }
+        }
+
+        public static void ADXUnregister(Type t)
+        {
+            string progId = ((System.Runtime.InteropServices.ProgIdAttribute)Attribute.GetCustomAttribute(t, typeof(System.Runtime.InteropServices.ProgIdAttribute))).Value;
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(AddinsKey + progId, false);
+        }
+
+        /// <summary>
+        /// What the client's add-in loader does at start: creates the registered module for the
+        /// host application and raises AddinInitialize and AddinStartupComplete.
+        /// </summary>
+        public static ADXAddinModule Connect(string progId, object hostApplication)
+        {
+            string typeName;
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AddinsKey + progId))
+                typeName = (string)key.GetValue("Type");
+            ADXAddinModule module = (ADXAddinModule)Activator.CreateInstance(Type.GetType(typeName, true));
+            module.HostApplication = hostApplication;
+            module.HostMajorVersion = 14;
+            module.RegistryKey = @"Software\" + module.Namespace + @"\" + module.AddinName;
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(module.RegistryKey).Close();
+            module.AddinInitialize?.Invoke(module, EventArgs.Empty);
+            module.AddinStartupComplete?.Invoke(module, EventArgs.Empty);
+            return module;
+        }
+
+        /// <summary>What the loader does at shutdown: AddinBeginShutdown, then AddinFinalize.</summary>
+        public void Disconnect()
+        {
+            AddinBeginShutdown?.Invoke(this, EventArgs.Empty);
+            AddinFinalize?.Invoke(this, EventArgs.Empty);
+        }
 
         public virtual IContainer GetContainer() { return null; }
         public virtual void UninstallControls() { }
