@@ -97,6 +97,7 @@ namespace AddinExpress.AddIns.olImportantMail {
                 LatestSyncItems = new SyncItems();
                 LatestSyncItems.Load();
                 OutlookApplication = (AddinExpress.MSO.ADXAddinModule.CurrentInstance as AddinModule).OutlookApp;
+                OutlookApplicationClass = OutlookApplication as Outlook.ApplicationClass;
                 OutboxFoldersIDs = GetAllOutboxFoldersIDs((OutlookApplication));
                 InitializeTimers();
             }

@@ -261,15 +261,15 @@ namespace AddinExpress.AddIns.olImportantMail
             if (OutlookApp == null) return;
             Log.AddMessage(" #### AddinModule_AddinInitialize");
 
+            Reg = new adxRegistry(AddinModule.CurrentInstance.RegistryKey);
+            Edition = Reg.Edition;
+
             if (Edition == Editions.Halloween)
             {
                 HalloweenCursorImage = Utils.GetCursor(Properties.Resources.cursor_hand_ani);
                 if (HalloweenCursorImage != IntPtr.Zero)
                     HalloweenCursor = new Cursor(HalloweenCursorImage);
             }
-
-            Reg = new adxRegistry(AddinModule.CurrentInstance.RegistryKey);
-            Edition = Reg.Edition;
 
             if (Edition == Editions.NewYear)
             {
