@@ -17,9 +17,10 @@ namespace Microsoft.Office.Interop.Outlook
         private readonly ApplicationClass app;
         private readonly TreeView folderTree = new TreeView { Dock = DockStyle.Left, Width = 200, HideSelection = false };
         private readonly ListView messageList = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false };
-        private readonly TextBox readingPane = new TextBox { Dock = DockStyle.Right, Width = 380, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
+        private readonly TextBox readingPane = new TextBox { Dock = DockStyle.Right, Width = 380, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, BackColor = SystemColors.Window };
         private readonly Splitter paneSplitter = new Splitter { Dock = DockStyle.Right };
         private string currentDir;
+        private Rectangle dragFrom;
         private bool previewShown = true;
         private bool closed;
 
@@ -33,12 +34,18 @@ namespace Microsoft.Office.Interop.Outlook
             paneButton.CheckedChanged += delegate { previewShown = readingPane.Visible = paneSplitter.Visible = paneButton.Checked; };
             ToolBar.Items.Add(paneButton);
 
-            messageList.Columns.Add("From", 180);
-            messageList.Columns.Add("Subject", 260);
-            messageList.Columns.Add("Received", 130);
+            messageList.Columns.Add("From", 140);
+            messageList.Columns.Add("Subject", 150);
+            messageList.Columns.Add("Received", 110);
             messageList.SelectedIndexChanged += delegate { ShowPreview(); };
             messageList.ItemActivate += delegate { SelectedItems().FirstOrDefault()?.Display(false); };
-            messageList.ItemDrag += delegate { StartDrag(); };
+            // Mono's ListView raises no ItemDrag, so a move with the button held starts the drag.
+            messageList.MouseDown += (sender, e) => dragFrom = new Rectangle(e.X - 4, e.Y - 4, 8, 8);
+            messageList.MouseMove += (sender, e) =>
+            {
+                if (e.Button == MouseButtons.Left && !dragFrom.Contains(e.Location) && messageList.SelectedItems.Count > 0)
+                    StartDrag();
+            };
             folderTree.AfterSelect += (sender, e) => ShowFolder((string)e.Node.Tag);
             AddFolderNodes(folderTree.Nodes, app.StoreFolder);
             folderTree.ExpandAll();

@@ -218,14 +218,12 @@ namespace Microsoft.Office.Interop.Outlook
             }
         }
 
-        internal string FilePath { get { return message.FilePath; } }
-
         /// <summary>Opens the message in a window of its own and marks it read.</summary>
         public void Display(object Modal)
         {
             UnRead = false;
             Form window = new Form { Text = Subject, Size = new Size(640, 480) };
-            window.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = Text });
+            window.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, BackColor = SystemColors.Window, Text = Text });
             if (Modal is bool && (bool)Modal)
                 window.ShowDialog();
             else
