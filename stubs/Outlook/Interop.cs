@@ -1,7 +1,7 @@
 /*
  * Stand-in for the mail client's interop types (namespaces Microsoft.Office.Interop.Outlook and
  * Microsoft.Office.Core): the interfaces and enums the add-in calls, with only the members it uses.
- * The classes in Store.cs implement them over a folder on disk.
+ * The classes in Store.cs, Folders.cs and Explorer.cs implement them over a folder on disk.
  */
 using System;
 
