@@ -159,12 +159,13 @@ namespace AddinExpress.AddIns.olImportantMail
           Microsoft.Office.Interop.Outlook.Recipient recipient = null;
           Microsoft.Office.Interop.Outlook.AddressEntry addEntry = null;
           string result = string.Empty;
-          // Hosts below major version 11 get an empty string with IsExchange false; properties are
-          // read by late binding through InvokeMember, and exceptions are not caught here.
+          // Hosts below major version 11, and items that are not mail items, get an empty string
+          // with IsExchange false; properties are read by late binding through InvokeMember, and
+          // exceptions are not caught here.
           IsExchange = false;
           try
           {
-              if (((AddinModule)(AddinModule.CurrentInstance)).HostMajorVersion >= 11)
+              if (MailItem != null && ((AddinModule)(AddinModule.CurrentInstance)).HostMajorVersion >= 11)
               {
                   string senderMailAddrType = MailItem.GetType().InvokeMember("SenderEmailType",
                       System.Reflection.BindingFlags.GetProperty,
