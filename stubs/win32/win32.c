@@ -3,7 +3,6 @@
  * lacks. Windows are those of Mono's own System.Windows.Forms (its X11 driver, reached through
  * the embedding API of the running runtime); the screen and cursors come from the X server.
  */
-#define _GNU_SOURCE
 #include <dlfcn.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -81,7 +80,7 @@ static Mono *window_object(HWND h)
 
 /* ---- X server: the screen, window geometry, cursors (libX11 and libXcursor, loaded at run time) */
 
-static pthread_mutex_t lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static void *dpy;
 static unsigned long root;
 static int x_tried, have_xcursor;
@@ -94,7 +93,7 @@ static int (*XGetGeometry)(void *, unsigned long, unsigned long *, int *, int *,
 static int (*XTranslateCoordinates)(void *, unsigned long, unsigned long, int, int, int *, int *, unsigned long *);
 static int (*XQueryTree)(void *, unsigned long, unsigned long *, unsigned long *, unsigned long **, unsigned *);
 static int (*XFree)(void *), (*XSync)(void *, int), (*XFreeCursor)(void *, unsigned long);
-static struct { unsigned version, size, width, height, xhot, yhot, delay; uint32_t *pixels; } *(*XcursorImageCreate)(int, int);
+static struct xcursor_image { unsigned version, size, width, height, xhot, yhot, delay; uint32_t *pixels; } *(*XcursorImageCreate)(int, int);
 static unsigned long (*XcursorImageLoadCursor)(void *, void *);
 static void (*XcursorImageDestroy)(void *);
 #define SYM(lib, f) (*(void **)&f = dlsym(lib, #f))
@@ -343,7 +342,7 @@ HWND FindWindowEx(HWND parent, HWND after, const char *klass, const char *title)
 {
 	unsigned long r, p, *kids = NULL, x_parent = parent ? (unsigned long)parent : root_window();
 	unsigned count = 0;
-	HWND found = 0, last = 0;
+	HWND found = 0;
 	char text[512];
 	if ((klass && strcmp(klass, window_class)) || !IsWindow(x_parent))
 		return 0;
@@ -358,13 +357,10 @@ HWND FindWindowEx(HWND parent, HWND after, const char *klass, const char *title)
 		if (o)
 			field(o, "handle", &h);
 		MANAGED_END;
-		if (!h || h == last)
-			continue;
-		if (!after && (!title || (GetWindowText(h, text, sizeof text), !strcmp(text, title))))
+		if (h && !after && (!title || (GetWindowText(h, text, sizeof text), !strcmp(text, title))))
 			found = h;
-		if (h == after)
+		if (h && h == after)
 			after = 0;
-		last = h;
 	}
 	if (kids)
 		XFree(kids);
@@ -573,7 +569,7 @@ static intptr_t dib_cursor(const unsigned char *p, size_t size, int xhot, int yh
 		}
 	pthread_mutex_lock(&lock);
 	if (display() && have_xcursor) {
-		typeof(XcursorImageCreate(0, 0)) image = XcursorImageCreate(w, h);
+		struct xcursor_image *image = XcursorImageCreate(w, h);
 		image->xhot = xhot < w ? xhot : w - 1, image->yhot = yhot < h ? yhot : h - 1;
 		memcpy(image->pixels, px, w * h * 4);
 		cursor = XcursorImageLoadCursor(dpy, image);
