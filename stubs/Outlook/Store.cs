@@ -230,8 +230,10 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     /// <summary>
-    /// Marshal.ReleaseComObject throws for objects that are not COM objects; patched once so it
-    /// returns 0 for this stand-in's objects and behaves as before for everything else.
+    /// Patched once when an application is created. Marshal.ReleaseComObject throws for objects
+    /// that are not COM objects, so it returns 0 for this stand-in's objects and behaves as before
+    /// for everything else. Mono never hands a link (mailto:, http:) to the desktop's opener, so a
+    /// shell start of a link runs xdg-open with it, as the client's shell association would.
     /// </summary>
     internal static class ComRelease
     {
@@ -242,8 +244,9 @@ namespace Microsoft.Office.Interop.Outlook
             if (patched)
                 return;
             patched = true;
-            new Harmony("Microsoft.Office.Interop.Outlook").Patch(typeof(Marshal).GetMethod("ReleaseComObject"),
-                new HarmonyMethod(typeof(ComRelease), nameof(Prefix)));
+            Harmony harmony = new Harmony("Microsoft.Office.Interop.Outlook");
+            harmony.Patch(typeof(Marshal).GetMethod("ReleaseComObject"), new HarmonyMethod(typeof(ComRelease), nameof(Prefix)));
+            harmony.Patch(AccessTools.Method(typeof(System.Diagnostics.Process), "StartWithShellExecuteEx"), new HarmonyMethod(typeof(ComRelease), nameof(OpenLink)));
         }
 
         private static bool Prefix(object o, ref int __result)
@@ -251,6 +254,16 @@ namespace Microsoft.Office.Interop.Outlook
             if (o == null || o.GetType().Assembly != typeof(ComRelease).Assembly)
                 return true;
             __result = 0;
+            return false;
+        }
+
+        private static bool OpenLink(System.Diagnostics.ProcessStartInfo startInfo, ref bool __result)
+        {
+            Uri uri;
+            if (!Uri.TryCreate(startInfo.FileName, UriKind.Absolute, out uri) || uri.IsFile)
+                return true;
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdg-open", "\"" + startInfo.FileName + "\"") { UseShellExecute = false }).Dispose();
+            __result = false;
             return false;
         }
     }
