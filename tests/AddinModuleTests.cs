@@ -1,40 +1,39 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using AddinExpress.AddIns.olImportantMail;
 using AddinExpress.MSO;
 using Microsoft.Office.Interop.Outlook;
-using Microsoft.Win32;
 using Xunit;
 
 namespace ImportantMail.Tests
 {
     /// <summary>The add-in's start and shutdown as the host program runs them.</summary>
     [Collection("Add-in")]
-    public class AddinModuleTests
+    public class AddinModuleTests : IDisposable
     {
-        private ApplicationClass app;
-        private ExplorerClass explorer;
+        private readonly MailStore store = new MailStore();
+        private readonly AddinModule module;
+        private readonly ExplorerClass explorer;
 
-        /// <summary>Registers and connects the add-in over an empty store; FirstStart = 0 skips the About dialog.</summary>
-        private AddinModule Start()
+        public AddinModuleTests()
         {
-            AddinModule installed = new AddinModule();
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\" + installed.Namespace + @"\" + installed.AddinName + @"\Settings"))
-                key.SetValue("FirstStart", 0, RegistryValueKind.DWord);
-            string store = Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), "store-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(store);
-            app = new ApplicationClass(store);
-            AddinModule.AddinRegister(typeof(AddinModule));
-            explorer = (ExplorerClass)app.ActiveExplorer();
+            module = store.Start();
+            explorer = (ExplorerClass)module.OutlookApp.ActiveExplorer();
             explorer.Display();
-            ADXAddinModule.Connect("olImportantMail.AddinModule", app);
-            return AddinModule.CurrentInstance;
         }
 
-        private void Stop()
+        public void Dispose()
         {
-            explorer.Window.Close();
-            app.Quit();
+            ((ApplicationClass)module.OutlookApp).Quit();
+            store.Dispose();
+        }
+
+        /// <summary>The ribbon toggle (0) or the command-bar button (1) on the explorer's toolbar.</summary>
+        private ToolStripItem AlertButton(int index)
+        {
+            return explorer.ToolBar.Items.Cast<ToolStripItem>().Where(i => i.Text == "Important Mail Alert").ElementAt(index);
         }
 
         private static OutlookPane FindPane(Control parent)
@@ -51,53 +50,36 @@ namespace ImportantMail.Tests
         [Fact]
         public void StartShowsThePaneAndPressesTheButtons()
         {
-            AddinModule module = Start();
-            try
-            {
-                Assert.True(FindPane(explorer.Window).Visible);
-                Assert.True(module.RibbonButtonManage.Pressed);
-                Assert.Equal(ADXMsoButtonState.adxMsoButtonDown, module.CommandBarButtonManage.State);
-                Assert.True(module.Reg.PaneVisible);
-            }
-            finally
-            {
-                Stop();
-            }
+            Assert.True(FindPane(explorer.Window).Visible);
+            Assert.True(module.RibbonButtonManage.Pressed);
+            Assert.Equal(ADXMsoButtonState.adxMsoButtonDown, module.CommandBarButtonManage.State);
+            Assert.True(module.Reg.PaneVisible);
         }
 
         [Fact]
         public void ToggleButtonHidesAndShowsThePane()
         {
-            AddinModule module = Start();
-            try
-            {
-                OutlookPane pane = FindPane(explorer.Window);
-                explorer.ToolBar.Items[0].PerformClick();
-                Assert.False(pane.Visible);
-                Assert.False(module.Reg.PaneVisible);
-                Assert.Equal(ADXMsoButtonState.adxMsoButtonUp, module.CommandBarButtonManage.State);
-                explorer.ToolBar.Items[1].PerformClick();
-                Assert.True(pane.Visible);
-                Assert.True(module.Reg.PaneVisible);
-                Assert.True(module.RibbonButtonManage.Pressed);
-            }
-            finally
-            {
-                Stop();
-            }
+            OutlookPane pane = FindPane(explorer.Window);
+            AlertButton(0).PerformClick();
+            Assert.False(pane.Visible);
+            Assert.False(module.Reg.PaneVisible);
+            Assert.Equal(ADXMsoButtonState.adxMsoButtonUp, module.CommandBarButtonManage.State);
+            AlertButton(1).PerformClick();
+            Assert.True(pane.Visible);
+            Assert.True(module.Reg.PaneVisible);
+            Assert.True(module.RibbonButtonManage.Pressed);
         }
 
         [Fact]
         public void ShutdownWritesTheLog()
         {
-            Start();
             string log = Path.Combine(AddinSettings.DirectoryName, "adxlog.txt");
-            File.Delete(log);
-            Stop();
-            string text = File.ReadAllText(log);
-            Assert.Contains("AddinModule_AddinInitialize", text);
-            Assert.Contains("AddinModule_AddinBeginShutdown", text);
-            Assert.Contains("AddinModule_AddinFinalize", text);
+            ((ApplicationClass)module.OutlookApp).Quit();
+            string[] lines = File.ReadAllLines(log);
+            int start = Array.FindLastIndex(lines, l => l.EndsWith("AddinModule_AddinInitialize"));
+            Assert.True(start >= 0);
+            Assert.Contains(lines.Skip(start), l => l.EndsWith("AddinModule_AddinBeginShutdown"));
+            Assert.EndsWith("AddinModule_AddinFinalize", lines.Last());
         }
     }
 }

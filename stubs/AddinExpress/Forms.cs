@@ -39,8 +39,8 @@ namespace AddinExpress.OL
     }
 
     /// <summary>
-    /// Docks its items' forms in the explorer window and raises the reading pane events: at start
-    /// once the forms are shown, and whenever the explorer's reading pane is shown or hidden.
+    /// Docks its items' forms in the explorer window and raises the reading pane events: once a
+    /// form is first shown, then whenever the explorer's reading pane is shown or hidden.
     /// </summary>
     public class ADXOlFormsManager : Component
     {
@@ -50,7 +50,7 @@ namespace AddinExpress.OL
         public delegate void Error_EventHandler(object sender, ErrorEventArgs args);
 
         private ADXAddinModule owner;
-        private bool readingPaneVisible;
+        private bool? readingPaneVisible;
 
         public ADXOlFormsManager(IContainer container) { container.Add(this); }
         public List<ADXOlFormsCollectionItem> Items { get; } = new List<ADXOlFormsCollectionItem>();
@@ -68,14 +68,20 @@ namespace AddinExpress.OL
                 item.Manager = this;
                 Raise(() => item.CreateForm(owner.GetType().Assembly.GetType(item.FormClassName, true), explorer));
             }
-            readingPaneVisible = !explorer.IsPaneVisible(OlPane.olPreview);
-            EventHandler watch = (s, e) => WatchReadingPane(explorer);
-            watch(null, null);
+            EventHandler watch = (s, e) =>
+            {
+                if (readingPaneVisible != null)
+                    WatchReadingPane(explorer);
+            };
             System.Windows.Forms.Application.Idle += watch;
             explorer.Window.Disposed += (s, e) => System.Windows.Forms.Application.Idle -= watch;
         }
 
-        private void WatchReadingPane(ExplorerClass explorer)
+        /// <summary>
+        /// Reports the explorer's reading pane when it changed since the last report; the first
+        /// report comes once a form has been shown in the explorer.
+        /// </summary>
+        internal void WatchReadingPane(ExplorerClass explorer)
         {
             bool visible = explorer.IsPaneVisible(OlPane.olPreview);
             if (visible == readingPaneVisible)
@@ -273,6 +279,7 @@ namespace AddinExpress.OL
                 FormShown = true;
                 UpdateRegion();
                 Item.Manager.Raise(() => ADXAfterFormShow?.Invoke());
+                Item.Manager.WatchReadingPane((ExplorerClass)ExplorerObj);
             }
             else
             {

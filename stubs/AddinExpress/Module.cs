@@ -110,14 +110,17 @@ namespace AddinExpress.MSO
             return module;
         }
 
-        /// <summary>What the loader does at shutdown: AddinBeginShutdown, then AddinFinalize.</summary>
+        /// <summary>What the loader does once at shutdown: AddinBeginShutdown, then AddinFinalize.</summary>
         public void Disconnect()
         {
-            ApplicationClass app = (ApplicationClass)HostApplication;
-            app.ApplicationEvents_11_Event_Quit -= Disconnect;
+            if (disconnected)
+                return;
+            disconnected = true;
             Raise(() => AddinBeginShutdown?.Invoke(this, EventArgs.Empty));
             Raise(() => AddinFinalize?.Invoke(this, EventArgs.Empty));
         }
+
+        private bool disconnected;
 
         /// <summary>Runs a handler the way the loader does: an exception goes to OnError.</summary>
         internal void Raise(Action handler)

@@ -4,7 +4,6 @@
  * Closing the window quits the client, which shuts the add-in down.
  */
 using System;
-using System.Windows.Forms;
 using AddinExpress.AddIns.olImportantMail;
 using AddinExpress.MSO;
 using Microsoft.Office.Interop.Outlook;
@@ -22,7 +21,6 @@ namespace Host
             explorer.Display();
             ADXAddinModule.Connect("olImportantMail.AddinModule", app);
             System.Windows.Forms.Application.Run(explorer.Window);
-            app.Quit();
         }
     }
 }
