@@ -36,21 +36,10 @@ namespace ImportantMail.Tests
             return explorer.ToolBar.Items.Cast<ToolStripItem>().Where(i => i.Text == "Important Mail Alert").ElementAt(index);
         }
 
-        private static OutlookPane FindPane(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                OutlookPane pane = c as OutlookPane ?? FindPane(c);
-                if (pane != null)
-                    return pane;
-            }
-            return null;
-        }
-
         [Fact]
         public void StartShowsThePaneAndPressesTheButtons()
         {
-            Assert.True(FindPane(explorer.Window).Visible);
+            Assert.True(store.Pane.Visible);
             Assert.True(module.RibbonButtonManage.Pressed);
             Assert.Equal(ADXMsoButtonState.adxMsoButtonDown, module.CommandBarButtonManage.State);
             Assert.True(module.Reg.PaneVisible);
@@ -59,7 +48,7 @@ namespace ImportantMail.Tests
         [Fact]
         public void ToggleButtonHidesAndShowsThePane()
         {
-            OutlookPane pane = FindPane(explorer.Window);
+            OutlookPane pane = store.Pane;
             AlertButton(0).PerformClick();
             Assert.False(pane.Visible);
             Assert.False(module.Reg.PaneVisible);

@@ -42,6 +42,23 @@ namespace ImportantMail.Tests
             return Module = (AddinModule)ADXAddinModule.Connect("olImportantMail.AddinModule", new ApplicationClass(Folder));
         }
 
+        /// <summary>The add-in's pane, docked in the explorer window.</summary>
+        public OutlookPane Pane
+        {
+            get { return FindPane(((ExplorerClass)Module.OutlookApp.ActiveExplorer()).Window); }
+        }
+
+        private static OutlookPane FindPane(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control c in parent.Controls)
+            {
+                OutlookPane pane = c as OutlookPane ?? FindPane(c);
+                if (pane != null)
+                    return pane;
+            }
+            return null;
+        }
+
         public Items Inbox
         {
             get { return Module.OutlookApp.Session.Folders["Personal Folders"].Folders["Inbox"].Items; }
