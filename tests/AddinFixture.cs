@@ -25,6 +25,9 @@ namespace ImportantMail.Tests
             if (Directory.Exists(home))
                 Directory.Delete(home, true);
             Directory.CreateDirectory(home);
+            // The help viewer and link opener stand-ins, as the start command puts them on PATH.
+            string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/bin"));
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
         }
     }
 }
