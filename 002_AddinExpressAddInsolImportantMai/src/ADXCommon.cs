@@ -117,9 +117,9 @@ namespace AddinExpress.AddIns.olImportantMail {
         /// <summary>
         /// Names of the skins for the blue, black and silver colour schemes.
         /// </summary>
-        public const string OfficeSkinBlueName = "Ablebits_Blue1";
-        public const string OfficeSkinBlackName = "Ablebits_Black1";
-        public const string OfficeSkinSilverName = "Ablebits_Gray1";
+        public const string OfficeSkinBlueName = "Ixnenex_Blue1";
+        public const string OfficeSkinBlackName = "Ixnenex_Black1";
+        public const string OfficeSkinSilverName = "Ixnenex_Gray1";
         /// <summary>
         /// Default popup size in pixels is 319 by 80; the Halloween popup is 100 high, including a
         /// 20-pixel caption.

@@ -151,7 +151,7 @@ namespace AddinExpress.AddIns.olImportantMail
             // 
             // defaultLookAndFeel
             // 
-            this.defaultLookAndFeel.LookAndFeel.SkinName = "Ablebits_Blue1";
+            this.defaultLookAndFeel.LookAndFeel.SkinName = "Ixnenex_Blue1";
             // 
             // AddinModule
             // 

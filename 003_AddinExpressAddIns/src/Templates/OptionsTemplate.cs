@@ -190,7 +190,7 @@ namespace AddinExpress.AddIns.Templates
             {
                 switch (DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName)
                 {
-                    case "Ablebits_Black1":
+                    case "Ixnenex_Black1":
                         {
                             panel1.BackColor = System.Drawing.Color.FromArgb(50, 50, 49);
                             panel2.BackColor = panel1.BackColor;
@@ -199,7 +199,7 @@ namespace AddinExpress.AddIns.Templates
                             this.panelControl2.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
                             break;
                         }
-                    case "Ablebits_Gray1":
+                    case "Ixnenex_Gray1":
                         {
                             panel1.BackColor = System.Drawing.Color.FromArgb(183, 186, 195);
                             panel2.BackColor = panel1.BackColor;

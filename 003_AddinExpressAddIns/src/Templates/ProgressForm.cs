@@ -87,7 +87,7 @@ namespace AddinExpress.AddIns.Templates
 			// 
 			this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.cancelButton.Location = new System.Drawing.Point(109, 53);
-			this.cancelButton.LookAndFeel.SkinName = "Ablebits_Blue1";
+			this.cancelButton.LookAndFeel.SkinName = "Ixnenex_Blue1";
 			this.cancelButton.Name = "cancelButton";
 			this.cancelButton.Size = new System.Drawing.Size(84, 23);
 			this.cancelButton.TabIndex = 1;
@@ -124,7 +124,7 @@ namespace AddinExpress.AddIns.Templates
 			this.Controls.Add(this.progressBar);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.KeyPreview = true;
-			this.LookAndFeel.SkinName = "Ablebits_Blue1";
+			this.LookAndFeel.SkinName = "Ixnenex_Blue1";
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "ProgressForm";

@@ -116,7 +116,7 @@ namespace AddinExpress.AddIns.Templates
 			// set the colors and background for the current skin
 			switch (DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName)
 			{
-				case "Ablebits_Black1":
+				case "Ixnenex_Black1":
 					{
 						panel1.BackColor = System.Drawing.Color.FromArgb(50, 50, 49);
 						panel2.BackColor = panel1.BackColor;
@@ -125,7 +125,7 @@ namespace AddinExpress.AddIns.Templates
 						panelControl2.BackgroundImageLayout = ImageLayout.Stretch;
 						break;
 					}
-				case "Ablebits_Gray1":
+				case "Ixnenex_Gray1":
 					{
 						panel1.BackColor = System.Drawing.Color.FromArgb(183, 186, 195);
 						panel2.BackColor = panel1.BackColor;

@@ -3,10 +3,10 @@ namespace AddinExpress.AddIns.Common.OL {
 	public static class adxSkinUtils {
 		//embedded skin names
 		public static class SkinNames {
-			public const string Black = "Ablebits_Black1";
-			public const string Gray = "Ablebits_Gray1";
-			public const string Blue = "Ablebits_Blue1";
-			public const string Default = "Ablebits_Blue1";
+			public const string Black = "Ixnenex_Black1";
+			public const string Gray = "Ixnenex_Gray1";
+			public const string Blue = "Ixnenex_Blue1";
+			public const string Default = "Ixnenex_Blue1";
 		}
 		/// <summary> get DevExpress.LookAndFeel skin name based on current theme </summary>
 		public static string GetSkinName(MSO.OfficeColorScheme theme) {
