@@ -1,6 +1,6 @@
 /*
  * Stand-in for the UI control suite's bars and menus (namespace DevExpress.XtraBars): bar items,
- * standalone bars and popup menus on Windows Forms tool strips.
+ * standalone bars (a ToolStrip in their dock control) and popup menus (a ContextMenuStrip).
  */
 using System;
 using System.Collections.Generic;
@@ -38,6 +38,8 @@ namespace DevExpress.XtraBars
         public event ItemClickEventHandler ItemClick;
 
         public void PerformClick() { ItemClick?.Invoke(this, new ItemClickEventArgs(this)); }
+
+        internal bool Shown { get { return Visibility == BarItemVisibility.Always || Visibility == BarItemVisibility.OnlyInRuntime; } }
     }
 
     public class BarButtonItem : BarItem
@@ -47,8 +49,9 @@ namespace DevExpress.XtraBars
     public class LinkPersistInfo
     {
         public LinkPersistInfo(BarItem item) { Item = item; }
-        public LinkPersistInfo(BarLinkUserDefines userDefines, BarItem item, BarItemPaintStyle paintStyle) { Item = item; }
+        public LinkPersistInfo(BarLinkUserDefines userDefines, BarItem item, BarItemPaintStyle paintStyle) { Item = item; PaintStyle = paintStyle; }
         public BarItem Item { get; private set; }
+        internal BarItemPaintStyle? PaintStyle { get; private set; }
     }
 
     public class LinksPersistInfoCollection : List<LinkPersistInfo>
@@ -79,12 +82,47 @@ namespace DevExpress.XtraBars
         public string Text { get; set; }
     }
 
+    /// <summary>The manager's docks at the form's edges; no bar docks there, so they stay empty.</summary>
     public class BarDockControl : Control
     {
     }
 
+    /// <summary>Shows its bar's links as buttons of a tool strip in the skin's colours: glyph (or caption), hint as tooltip.</summary>
     public class StandaloneBarDockControl : BarDockControl
     {
+        private readonly ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, AutoSize = false, Padding = Padding.Empty, ShowItemToolTips = true, RenderMode = ToolStripRenderMode.System };
+
+        public StandaloneBarDockControl()
+        {
+            new LookAndFeel.UserLookAndFeel().Skin(strip);
+            Controls.Add(strip);
+        }
+
+        private Bar bar;
+
+        /// <summary>Filled again when first shown, so glyphs set after the manager's EndInit show too.</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            if (bar != null)
+                Fill(bar);
+        }
+
+        internal void Fill(Bar bar)
+        {
+            this.bar = bar;
+            strip.Items.Clear();
+            foreach (LinkPersistInfo link in bar.LinksPersistInfo)
+            {
+                BarItem item = link.Item;
+                ToolStripButton button = new ToolStripButton(item.Caption, item.Glyph, delegate { item.PerformClick(); });
+                BarItemPaintStyle style = link.PaintStyle ?? item.PaintStyle;
+                button.DisplayStyle = style == BarItemPaintStyle.CaptionGlyph ? ToolStripItemDisplayStyle.ImageAndText : item.Glyph != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text;
+                button.ToolTipText = item.Hint ?? item.Caption;
+                button.Visible = item.Shown;
+                strip.Items.Add(button);
+            }
+        }
     }
 
     public class BarManager : Component, ISupportInitialize
@@ -93,23 +131,59 @@ namespace DevExpress.XtraBars
         public List<Bar> Bars { get; } = new List<Bar>();
         public List<BarDockControl> DockControls { get; } = new List<BarDockControl>();
         public Control Form { get; set; }
-        public object Images { get; set; }
+        public ImageList Images { get; set; }
         public List<BarItem> Items { get; } = new List<BarItem>();
         public int MaxItemId { get; set; }
         public bool AllowCustomization { get; set; }
         public bool AllowMoveBarOnToolbar { get; set; }
         public void BeginInit() { }
-        public void EndInit() { }
+
+        /// <summary>Puts each standalone bar's links into its dock control.</summary>
+        public void EndInit()
+        {
+            foreach (Bar bar in Bars)
+            {
+                if (bar.StandaloneBarDockControl != null)
+                    bar.StandaloneBarDockControl.Fill(bar);
+            }
+        }
     }
 
+    /// <summary>Shows the visible links as a context menu; images come from the manager's Images.</summary>
     public class PopupMenu : Component, ISupportInitialize
     {
+        private ContextMenuStrip menu;
+
         public PopupMenu(IContainer container) { container.Add(this); }
         public LinksPersistInfoCollection LinksPersistInfo { get; } = new LinksPersistInfoCollection();
         public BarManager Manager { get; set; }
         public string Name { get; set; }
-        public void ShowPopup(Point point) { }
         public void BeginInit() { }
         public void EndInit() { }
+
+        public void ShowPopup(Point point)
+        {
+            if (menu == null)
+                menu = new ContextMenuStrip();
+            while (menu.Items.Count > 0)
+                menu.Items[0].Dispose();
+            ImageList images = Manager != null ? Manager.Images : null;
+            foreach (LinkPersistInfo link in LinksPersistInfo)
+            {
+                BarItem item = link.Item;
+                if (!item.Shown)
+                    continue;
+                Image image = images != null && item.ImageIndex >= 0 && item.ImageIndex < images.Images.Count ? images.Images[item.ImageIndex] : item.Glyph;
+                menu.Items.Add(new ToolStripMenuItem(item.Caption, image, delegate { item.PerformClick(); }) { Name = item.Name });
+            }
+            menu.Show(point);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && menu != null)
+                menu.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }
