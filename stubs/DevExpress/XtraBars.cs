@@ -90,7 +90,7 @@ namespace DevExpress.XtraBars
     /// <summary>Shows its bar's links as buttons of a tool strip in the skin's colours: glyph (or caption), hint as tooltip.</summary>
     public class StandaloneBarDockControl : BarDockControl
     {
-        private readonly ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, AutoSize = false, Padding = Padding.Empty, ShowItemToolTips = true, RenderMode = ToolStripRenderMode.System };
+        private readonly ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, AutoSize = false, Padding = Padding.Empty, ShowItemToolTips = true, Renderer = new SkinRenderer() };
 
         public StandaloneBarDockControl()
         {
@@ -99,6 +99,18 @@ namespace DevExpress.XtraBars
         }
 
         private Bar bar;
+
+        /// <summary>Paints the strip in its own back colour, without a border.</summary>
+        private class SkinRenderer : ToolStripSystemRenderer
+        {
+            protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e)
+            {
+                using (Brush brush = new SolidBrush(e.ToolStrip.BackColor))
+                    e.Graphics.FillRectangle(brush, e.AffectedBounds);
+            }
+
+            protected override void OnRenderToolStripBorder(ToolStripRenderEventArgs e) { }
+        }
 
         /// <summary>Filled again when first shown, so glyphs set after the manager's EndInit show too.</summary>
         protected override void OnCreateControl()
