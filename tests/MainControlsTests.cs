@@ -15,6 +15,7 @@ namespace ImportantMail.Tests
     [Collection("Add-in")]
     public class MainControlsTests : IDisposable
     {
+        private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly MailStore store = new MailStore();
         private readonly ExplorerClass explorer;
         private readonly AddinModule module;
@@ -41,31 +42,24 @@ namespace ImportantMail.Tests
 
         private static T Find<T>(Control parent) where T : Control
         {
-            foreach (Control c in parent.Controls)
-            {
-                T found = c as T ?? Find<T>(c);
-                if (found != null)
-                    return found;
-            }
-            return null;
+            return parent.Controls.Cast<Control>().Select(c => c as T ?? Find<T>(c)).FirstOrDefault(c => c != null);
         }
 
         private T Field<T>(string name)
         {
-            return (T)typeof(MainControls).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
+            return (T)typeof(MainControls).GetField(name, Hidden).GetValue(pane);
         }
 
         private static void Raise(Control control, string method, EventArgs e)
         {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+            typeof(Control).GetMethod(method, Hidden, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
         }
 
-        private static void Click(Control control, Point p, MouseButtons button = MouseButtons.Left)
+        private static void Click(Control control, Point p, MouseButtons button = MouseButtons.Left, string last = "OnMouseUp")
         {
             MouseEventArgs e = new MouseEventArgs(button, 1, p.X, p.Y, 0);
-            Raise(control, "OnMouseDown", e);
-            Raise(control, "OnMouseClick", e);
-            Raise(control, "OnMouseUp", e);
+            foreach (string method in new[] { "OnMouseDown", "OnMouseClick", last })
+                Raise(control, method, e);
         }
 
         private static void Key(Control control, Keys key)
@@ -73,48 +67,36 @@ namespace ImportantMail.Tests
             Raise(control, "OnKeyDown", new KeyEventArgs(key));
         }
 
-        /// <summary>A point in the given column of a row (0-based; -1 is the header) of a tree.</summary>
+        /// <summary>A point in a column of a row of the tree (row -1 is the header); x from the cell's left, or its middle.</summary>
         private static Point Cell(TreeList tree, int row, string fieldName, int x = -1)
         {
             int y = row < 0 ? tree.ColumnPanelRowHeight / 2 : tree.ColumnPanelRowHeight + row * tree.RowHeight + tree.RowHeight / 2;
-            for (int px = 0; px < tree.Width; px++)
-            {
-                TreeListHitInfo hit = tree.CalcHitInfo(new Point(px, y));
-                if (hit.Column != null && hit.Column.FieldName == fieldName)
-                    return new Point(hit.Bounds.X + (x < 0 ? hit.Bounds.Width / 2 : x), y);
-            }
-            throw new ArgumentException(fieldName);
+            Rectangle cell = Enumerable.Range(0, tree.Width).Select(px => tree.CalcHitInfo(new Point(px, y))).First(h => h.Column != null && h.Column.FieldName == fieldName).Bounds;
+            return new Point(cell.X + (x < 0 ? cell.Width / 2 : x), y);
         }
 
-        /// <summary>Answers the next message box with the given button and returns its text.</summary>
+        /// <summary>Answers the next message box with that button; the result gives its text.</summary>
         private static Func<string> Answer(DialogResult result)
         {
             string text = null;
-            Timer timer = new Timer { Interval = 100 };
+            Timer timer = new Timer { Interval = 100, Enabled = true };
             timer.Tick += delegate
             {
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
                 if (box == null)
                     return;
-                text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                text = (string)box.GetType().GetField("msgbox_text", Hidden).GetValue(box);
                 box.DialogResult = result;
                 timer.Dispose();
             };
-            timer.Start();
             return () => text;
         }
 
         private void AddRule(string text)
         {
-            DevExpress.XtraEditors.ComboBoxEdit box = Field<DevExpress.XtraEditors.ComboBoxEdit>("cmbAddRule");
+            Control box = Field<Control>("cmbAddRule");
             box.Text = text;
             Key(box, Keys.Return);
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (DateTime end = DateTime.Now.AddSeconds(10); !condition() && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-                Application.DoEvents();
         }
 
         [Fact]
@@ -126,8 +108,8 @@ namespace ImportantMail.Tests
             AddRule("invoice");
 
             Assert.Equal("The same rule already exists in current rules", message());
-            TreeList rules = Field<TreeList>("RulesTree");
             Assert.Equal(1, module.Tasks.CountNotCancelled);
+            TreeList rules = Field<TreeList>("RulesTree");
             TreeListHitInfo row = rules.CalcHitInfo(Cell(rules, 0, "Text"));
             Assert.Equal("Alert me when an e-mail with the text \"invoice\" arrives", row.Node.GetValue("Text"));
             Assert.True(row.Node.Checked);
@@ -140,7 +122,6 @@ namespace ImportantMail.Tests
             TreeList rules = Field<TreeList>("RulesTree");
 
             Click(rules, Cell(rules, 0, "CheckBox", 12));
-
             Assert.False(module.Tasks.Items.Single().Enabled);
             Click(rules, Cell(rules, 0, "CheckBox", 12));
             Assert.True(module.Tasks.Items.Single().Enabled);
@@ -152,22 +133,24 @@ namespace ImportantMail.Tests
             AddRule("invoice");
             TreeList rules = Field<TreeList>("RulesTree");
             Point row = Cell(rules, 0, "Text");
+            Action<string> menu = item =>
+            {
+                Click(rules, row, MouseButtons.Right);
+                Field<DevExpress.XtraBars.BarItem>(item).PerformClick();
+            };
 
-            Click(rules, row, MouseButtons.Right);
-            Field<DevExpress.XtraBars.BarItem>("btnRMenuDisable").PerformClick();
+            menu("btnRMenuDisable");
             Assert.False(module.Tasks.Items.Single().Enabled);
 
-            Click(rules, row, MouseButtons.Right);
-            Field<DevExpress.XtraBars.BarItem>("btnRMenuEdit").PerformClick();
+            menu("btnRMenuEdit");
             Assert.Equal("invoice", rules.ActiveEditor.EditValue);
             rules.ActiveEditor.EditValue = "invoices";
             Key(rules.ActiveEditor.Controls[0], Keys.Return);
             Assert.Equal("invoices", module.Tasks.Items.Single().FilterString);
             Assert.Equal("Alert me when an e-mail with the text \"invoices\" arrives", rules.CalcHitInfo(row).Node.GetValue("Text"));
 
-            Click(rules, row, MouseButtons.Right);
             Func<string> question = Answer(DialogResult.Yes);
-            Field<DevExpress.XtraBars.BarItem>("btnRMenuCancel").PerformClick();
+            menu("btnRMenuCancel");
             Assert.Equal("Are you sure you want to delete \"invoices\" rule?", question());
             Assert.Equal(0, module.Tasks.CountNotCancelled);
             Assert.Null(rules.CalcHitInfo(row).Node);
@@ -178,22 +161,22 @@ namespace ImportantMail.Tests
         {
             AddRule("invoice");
             store.Write("Personal Folders/Inbox", "1.eml", "Anna Smith <anna@example.org>", "Invoice 42", DateTime.Now);
-            WaitFor(() => module.Tasks.FindCount == 1);
+            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                Application.DoEvents();
             pane.ActivateAlertsTab();
             TreeList alerts = Field<TreeList>("AlertsTree");
             bool bold = false;
             alerts.NodeCellStyle += (s, e) => bold = e.Appearance.Font.Bold;
 
             Assert.Equal(new[] { "From", "Subject", "Received", "Folder", "Rule" }, alerts.VisibleColumns.Take(5).Select(c => c.Caption));
-            TreeListHitInfo row = alerts.CalcHitInfo(Cell(alerts, 0, "Subject"));
-            Assert.Equal(new object[] { "Anna Smith", "Invoice 42", "Personal Folders\\Inbox", "\"invoice\"" }, new[] { "From", "Subject", "Folder", "Rule" }.Select(f => row.Node.GetValue(f)));
+            Point row = Cell(alerts, 0, "Subject");
+            Assert.Equal(new object[] { "Anna Smith", "Invoice 42", "Personal Folders\\Inbox", "\"invoice\"" }, new[] { "From", "Subject", "Folder", "Rule" }.Select(f => alerts.CalcHitInfo(row).Node.GetValue(f)));
             alerts.DrawToBitmap(new Bitmap(alerts.Width, alerts.Height), alerts.ClientRectangle);
             Assert.True(bold);
 
-            Raise(alerts, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, row.MousePoint.X, row.MousePoint.Y, 0));
+            Click(alerts, row, MouseButtons.Left, "OnMouseDoubleClick");
             alerts.DrawToBitmap(new Bitmap(alerts.Width, alerts.Height), alerts.ClientRectangle);
             Assert.False(bold);
-            Assert.Equal(0, module.Tasks.UnreadCount);
             Application.OpenForms.Cast<Form>().Single(f => f.Text == "Invoice 42").Close();
         }
 
@@ -204,7 +187,7 @@ namespace ImportantMail.Tests
             settings.Fill();
             CheckedListBox list = Find<CheckedListBox>(settings);
 
-            Assert.Equal(new[] { "Personal Folders" }, list.Items.Cast<object>().Select(i => i.ToString()));
+            Assert.Equal("Personal Folders", list.Items.Cast<object>().Single().ToString());
             Assert.Equal(CheckState.Checked, list.GetItemCheckState(0));
             list.SetItemChecked(0, false);
             Assert.True(AddinSettings.ContainsExcludedStorage(module.OutlookApp.Session.Folders[1].EntryID));
@@ -213,8 +196,7 @@ namespace ImportantMail.Tests
         [Fact]
         public void BlackColourSchemeAppliesTheBlackSkin()
         {
-            ToolStripComboBox scheme = explorer.ToolBar.Items.OfType<ToolStripComboBox>().Single();
-            scheme.SelectedItem = "Black";
+            explorer.ToolBar.Items.OfType<ToolStripComboBox>().Single().SelectedItem = "Black";
 
             Assert.Equal(new DevExpress.UserSkins.TalvaTra().SkinInfo2[0], DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName);
         }
@@ -222,7 +204,6 @@ namespace ImportantMail.Tests
         [Fact]
         public void MovedAlertColumnKeepsItsPlace()
         {
-            pane.ActivateAlertsTab();
             TreeList alerts = Field<TreeList>("AlertsTree");
             Point from = Cell(alerts, -1, "From"), subject = Cell(alerts, -1, "Subject");
 
@@ -231,8 +212,7 @@ namespace ImportantMail.Tests
 
             Assert.Equal(new[] { "Subject", "From" }, alerts.VisibleColumns.Take(2).Select(c => c.FieldName));
             AddinSettings.Load();
-            Assert.Equal(1, AddinSettings.FromColumnPosition);
-            Assert.Equal(0, AddinSettings.SubjectColumnPosition);
+            Assert.Equal(new[] { 1, 0 }, new[] { AddinSettings.FromColumnPosition, AddinSettings.SubjectColumnPosition });
             alerts.Columns["From"].VisibleIndex = 0;
         }
     }

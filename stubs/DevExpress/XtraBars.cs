@@ -94,19 +94,19 @@ namespace DevExpress.XtraBars
 
         public StandaloneBarDockControl()
         {
-            new LookAndFeel.UserLookAndFeel().Skin(strip);
+            new LookAndFeel.UserLookAndFeel().Skin(this);
             Controls.Add(strip);
         }
 
         private Bar bar;
 
-        /// <summary>Paints the strip in its own back colour, without a border.</summary>
+        /// <summary>Paints the strip in the dock's back colour, without a border.</summary>
         private class SkinRenderer : ToolStripSystemRenderer
         {
             protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e)
             {
-                using (Brush brush = new SolidBrush(e.ToolStrip.BackColor))
-                    e.Graphics.FillRectangle(brush, e.AffectedBounds);
+                using (Brush brush = new SolidBrush(e.ToolStrip.Parent.BackColor))
+                    e.Graphics.FillRectangle(brush, new Rectangle(Point.Empty, e.ToolStrip.Size));
             }
 
             protected override void OnRenderToolStripBorder(ToolStripRenderEventArgs e) { }
