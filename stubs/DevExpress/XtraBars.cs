@@ -91,14 +91,13 @@ namespace DevExpress.XtraBars
     public class StandaloneBarDockControl : BarDockControl
     {
         private readonly ToolStrip strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, AutoSize = false, Padding = Padding.Empty, ShowItemToolTips = true, Renderer = new SkinRenderer() };
+        private Bar bar;
 
         public StandaloneBarDockControl()
         {
             new LookAndFeel.UserLookAndFeel().Skin(this);
             Controls.Add(strip);
         }
-
-        private Bar bar;
 
         /// <summary>Paints the strip in the dock's back colour, without a border.</summary>
         private class SkinRenderer : ToolStripSystemRenderer
