@@ -26,7 +26,6 @@ namespace ImportantMail.Tests
 
         public void Dispose()
         {
-            ((ApplicationClass)module.OutlookApp).Quit();
             store.Dispose();
         }
 

@@ -95,19 +95,12 @@ namespace ImportantMail.Tests
             module.SyncComponent.StartSyncs();
             string work = module.OutlookApp.Session.Folders["Work"].EntryID;
             AddinSettings.AddExcludedStorage(work);
-            try
-            {
-                store.Write("Work/Inbox", "2.eml", "Carl <carl@example.org>", "Invoice 2", DateTime.Now);
-                store.Write("Personal Folders/Inbox", "1.eml", "Mail Delivery <postmaster@example.org>", "Undeliverable", DateTime.Now,
-                    "X-Message-Class: REPORT.IPM.Note.NDR\n");
-                store.Write("Personal Folders/Inbox", "3.eml", "Carl <carl@example.org>", "Invoice 4", DateTime.Now);
-                WaitForAlerts(1);
-                module.SyncComponent.DoSync();
-            }
-            finally
-            {
-                AddinSettings.RemoveExcludedStorage(work);
-            }
+            store.Write("Work/Inbox", "2.eml", "Carl <carl@example.org>", "Invoice 2", DateTime.Now);
+            store.Write("Personal Folders/Inbox", "1.eml", "Mail Delivery <postmaster@example.org>", "Undeliverable", DateTime.Now,
+                "X-Message-Class: REPORT.IPM.Note.NDR\n");
+            store.Write("Personal Folders/Inbox", "3.eml", "Carl <carl@example.org>", "Invoice 4", DateTime.Now);
+            WaitForAlerts(1);
+            module.SyncComponent.DoSync();
 
             Assert.Equal("Invoice 4", Assert.Single(Rule("invoice").Items).Subject);
         }

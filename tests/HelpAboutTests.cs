@@ -58,7 +58,7 @@ namespace ImportantMail.Tests
             Assert.StartsWith("hh ", store.Opened[0]);
             Assert.False(store.Module.Reg.FirstStart);
 
-            store.Module.Disconnect();
+            ((Microsoft.Office.Interop.Outlook.ApplicationClass)store.Module.OutlookApp).Quit();
             Assert.Equal(0, AboutDialogs(() => store.Start()));
             Assert.Single(store.Opened);
         }

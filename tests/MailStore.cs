@@ -78,9 +78,11 @@ namespace ImportantMail.Tests
         public void Dispose()
         {
             if (Module != null)
-                Module.Disconnect();
+                ((ApplicationClass)Module.OutlookApp).Quit();
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(DataKey))
                 key.DeleteValue("SettingsPath");
+            // The settings live in statics; the next start loads its own.
+            AddinSettings.ExcludedStorages.Clear();
             Directory.Delete(root, true);
         }
     }
