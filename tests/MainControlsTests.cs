@@ -180,6 +180,80 @@ namespace ImportantMail.Tests
             Application.OpenForms.Cast<Form>().Single(f => f.Text == "Invoice 42").Close();
         }
 
+        /// <summary>Adds a rule, lets a message matching it arrive and shows the Alerts tab.</summary>
+        private TreeList AlertArrives()
+        {
+            AddRule("invoice");
+            store.Write("Personal Folders/Inbox", "1.eml", "Anna Smith <anna@example.org>", "Invoice 42", DateTime.Now);
+            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                Application.DoEvents();
+            pane.ActivateAlertsTab();
+            return Field<TreeList>("AlertsTree");
+        }
+
+        private string AlertID
+        {
+            get { return module.Tasks.Items.Single().Items.Single().EntryID; }
+        }
+
+        [Fact]
+        public void AlertMenuMarksOpensSwitchesAndDeletes()
+        {
+            TreeList alerts = AlertArrives();
+            Point row = Cell(alerts, 0, "Subject");
+            Action<string> menu = item =>
+            {
+                Click(alerts, row, MouseButtons.Right);
+                Field<DevExpress.XtraBars.BarItem>(item).PerformClick();
+            };
+
+            menu("btnAMenuMarkAsRead");
+            Assert.False(module.Tasks.IsUnreadItem(AlertID));
+            menu("btnAMenuMarkAsUnread");
+            Assert.True(module.Tasks.IsUnreadItem(AlertID));
+            menu("btnAMenuOpen");
+            Assert.False(module.Tasks.IsUnreadItem(AlertID));
+            Application.OpenForms.Cast<Form>().Single(f => f.Text == "Invoice 42").Close();
+
+            explorer.CurrentFolder = module.OutlookApp.Session.GetDefaultFolder(OlDefaultFolders.olFolderOutbox);
+            menu("btnAMenuSelectItem");
+            Assert.Equal("\\\\Personal Folders\\Inbox", explorer.CurrentFolder.FolderPath);
+
+            menu("btnAMenuDelete");
+            Assert.Equal(0, module.Tasks.FindCount);
+            Assert.Null(alerts.CalcHitInfo(row).Node);
+        }
+
+        [Fact]
+        public void EnterOpensAndDeleteRemovesTheSelectedAlerts()
+        {
+            TreeList alerts = AlertArrives();
+            Click(alerts, Cell(alerts, 0, "Subject"));
+
+            Key(alerts, Keys.Return);
+            Assert.False(module.Tasks.IsUnreadItem(AlertID));
+            Application.OpenForms.Cast<Form>().Single(f => f.Text == "Invoice 42").Close();
+            Key(alerts, Keys.Delete);
+            Assert.Equal(0, module.Tasks.FindCount);
+        }
+
+        [Fact]
+        public void MessageDroppedFromTheExplorerBecomesARuleOfItsSender()
+        {
+            store.Write("Personal Folders/Inbox", "1.eml", "Anna Smith <anna@example.org>", "Lunch", DateTime.Now);
+            ListView messages = Find<ListView>(explorer.Window);
+            for (DateTime end = DateTime.Now.AddSeconds(5); messages.Items.Count == 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                Application.DoEvents();
+            messages.Items[0].Selected = true;
+            DataObject data = new DataObject();
+            data.SetData("Object Descriptor", new System.IO.MemoryStream(System.Text.Encoding.Unicode.GetBytes("Outlook Message\0")));
+            data.SetData(DataFormats.StringFormat, "Anna Smith\tLunch");
+
+            Raise(Field<TreeList>("RulesTree"), "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+
+            Assert.Equal("anna@example.org", module.Tasks.Items.Single().FilterString);
+        }
+
         [Fact]
         public void ScannedAccountsListsTheStoresTicked()
         {
