@@ -268,11 +268,20 @@ uint32_t GetWindowThreadProcessId(HWND h, uint32_t *pid)
 	return id;
 }
 
-/* The active window as Mono's X11 driver sees it, or the desktop (the root window) when none is. */
+/* The active window as Mono's X11 driver sees it, or the desktop (the root window) when none is
+ * (Mono keeps a closed window as the active one until another is activated). */
 HWND GetForegroundWindow(void)
 {
 	HWND h = swf_word("GetActive", 0, NULL, sizeof(HWND));
-	return h ? h : (HWND)root_window();
+	uint8_t zombie = 1;
+	if (h) {
+		MANAGED_BEGIN;
+		Mono *o = window_object(h);
+		if (o)
+			field(o, "zombie", &zombie);
+		MANAGED_END;
+	}
+	return h && !zombie ? h : (HWND)root_window();
 }
 
 struct rect { int left, top, right, bottom; };

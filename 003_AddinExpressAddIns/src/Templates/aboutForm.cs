@@ -107,13 +107,13 @@ namespace AddinExpress.AddIns.Templates
 			this.lblProduct.Appearance.Options.UseFont = true;
 			this.lblProduct.Location = new System.Drawing.Point(72, 16);
 			this.lblProduct.Name = "lblProduct";
-			this.lblProduct.Size = new System.Drawing.Size(280, 34);
+			this.lblProduct.Size = new System.Drawing.Size(340, 34);
 			// 
 			// lblVersion
 			// 
 			this.lblVersion.Location = new System.Drawing.Point(72, 56);
 			this.lblVersion.Name = "lblVersion";
-			this.lblVersion.Size = new System.Drawing.Size(280, 16);
+			this.lblVersion.Size = new System.Drawing.Size(340, 16);
 			this.lblVersion.Text = "Version {0}";
 			// 
 			// btnHelp
@@ -131,18 +131,18 @@ namespace AddinExpress.AddIns.Templates
 			this.panelControl2.Controls.Add(this.standaloneBarDockControl1);
 			this.panelControl2.Controls.Add(this.btnClose);
 			this.panelControl2.Dock = DockStyle.Bottom;
-			this.panelControl2.Size = new System.Drawing.Size(367, 32);
+			this.panelControl2.Size = new System.Drawing.Size(420, 32);
 			// 
 			// standaloneBarDockControl1
 			// 
 			this.standaloneBarDockControl1.Location = new System.Drawing.Point(7, 3);
 			this.standaloneBarDockControl1.Name = "standaloneBarDockControl1";
-			this.standaloneBarDockControl1.Size = new System.Drawing.Size(270, 24);
+			this.standaloneBarDockControl1.Size = new System.Drawing.Size(320, 24);
 			// 
 			// btnClose
 			// 
 			this.btnClose.DialogResult = DialogResult.Cancel;
-			this.btnClose.Location = new System.Drawing.Point(287, 4);
+			this.btnClose.Location = new System.Drawing.Point(340, 4);
 			this.btnClose.Name = "btnClose";
 			this.btnClose.Size = new System.Drawing.Size(75, 25);
 			this.btnClose.Text = "Close";
@@ -174,6 +174,7 @@ namespace AddinExpress.AddIns.Templates
 			this.btnHome.Hint = "Go to online product page";
 			this.btnHome.Id = 0;
 			this.btnHome.Name = "btnHome";
+			this.btnHome.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this.btnHome.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnHome_ItemClick);
 			// 
 			// btnBuy
@@ -183,6 +184,7 @@ namespace AddinExpress.AddIns.Templates
 			this.btnBuy.Hint = "Buy a license online";
 			this.btnBuy.Id = 1;
 			this.btnBuy.Name = "btnBuy";
+			this.btnBuy.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this.btnBuy.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnBuy_ItemClick);
 			// 
 			// btnSupport
@@ -192,6 +194,7 @@ namespace AddinExpress.AddIns.Templates
 			this.btnSupport.Hint = "Write an email to support";
 			this.btnSupport.Id = 2;
 			this.btnSupport.Name = "btnSupport";
+			this.btnSupport.PaintStyle = DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph;
 			this.btnSupport.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnSupport_ItemClick);
 			// 
 			// aboutForm
@@ -199,7 +202,7 @@ namespace AddinExpress.AddIns.Templates
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			this.CancelButton = this.btnClose;
-			this.ClientSize = new System.Drawing.Size(367, 160);
+			this.ClientSize = new System.Drawing.Size(420, 160);
 			this.Controls.Add(this.panelControl1);
 			this.Controls.Add(this.panelControl2);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
