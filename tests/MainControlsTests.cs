@@ -23,12 +23,10 @@ namespace ImportantMail.Tests
 
         public MainControlsTests()
         {
-            AddinModule.AddinRegister(typeof(AddinModule));
-            ApplicationClass app = new ApplicationClass(store.Folder);
-            explorer = (ExplorerClass)app.ActiveExplorer();
+            module = store.Start();
+            explorer = (ExplorerClass)module.OutlookApp.ActiveExplorer();
             explorer.Display();
-            module = (AddinModule)ADXAddinModule.Connect("olImportantMail.AddinModule", app);
-            pane = Find<MainControls>(explorer.Window);
+            pane = store.Pane.mainControls;
             if (pane.Minimized)
                 module.MaximizePanes(true);
             pane.ActivateRulesTab();
@@ -36,7 +34,6 @@ namespace ImportantMail.Tests
 
         public void Dispose()
         {
-            explorer.Window.Close();
             store.Dispose();
         }
 
@@ -99,6 +96,22 @@ namespace ImportantMail.Tests
             Key(box, Keys.Return);
         }
 
+        /// <summary>Adds a rule, lets a message matching it arrive and shows the Alerts tab.</summary>
+        private TreeList AlertArrives()
+        {
+            AddRule("invoice");
+            store.Write("Personal Folders/Inbox", "1.eml", "Anna Smith <anna@example.org>", "Invoice 42", DateTime.Now);
+            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                Application.DoEvents();
+            pane.ActivateAlertsTab();
+            return Field<TreeList>("AlertsTree");
+        }
+
+        private string AlertID
+        {
+            get { return module.Tasks.Items.Single().Items.Single().EntryID; }
+        }
+
         [Fact]
         public void TypedKeywordBecomesARuleOnce()
         {
@@ -159,12 +172,7 @@ namespace ImportantMail.Tests
         [Fact]
         public void MatchingMailIsListedBoldUntilOpened()
         {
-            AddRule("invoice");
-            store.Write("Personal Folders/Inbox", "1.eml", "Anna Smith <anna@example.org>", "Invoice 42", DateTime.Now);
-            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-                Application.DoEvents();
-            pane.ActivateAlertsTab();
-            TreeList alerts = Field<TreeList>("AlertsTree");
+            TreeList alerts = AlertArrives();
             bool bold = false;
             alerts.NodeCellStyle += (s, e) => bold = e.Appearance.Font.Bold;
 
@@ -178,22 +186,6 @@ namespace ImportantMail.Tests
             alerts.DrawToBitmap(new Bitmap(alerts.Width, alerts.Height), alerts.ClientRectangle);
             Assert.False(bold);
             Application.OpenForms.Cast<Form>().Single(f => f.Text == "Invoice 42").Close();
-        }
-
-        /// <summary>Adds a rule, lets a message matching it arrive and shows the Alerts tab.</summary>
-        private TreeList AlertArrives()
-        {
-            AddRule("invoice");
-            store.Write("Personal Folders/Inbox", "1.eml", "Anna Smith <anna@example.org>", "Invoice 42", DateTime.Now);
-            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-                Application.DoEvents();
-            pane.ActivateAlertsTab();
-            return Field<TreeList>("AlertsTree");
-        }
-
-        private string AlertID
-        {
-            get { return module.Tasks.Items.Single().Items.Single().EntryID; }
         }
 
         [Fact]
