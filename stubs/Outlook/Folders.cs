@@ -72,7 +72,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class ItemsClass : Items
     {
-        private static readonly Regex Condition = new Regex(@"^\s*\[ReceivedTime\]\s*(>=|<=|<>|>|<|=)\s*'([^']*)'\s*$");
+        private static readonly Regex Condition = new Regex(@"^\s*\[ReceivedTime\]\s*>=\s*'([^']*)'\s*$");
         private readonly List<ItemClass> items;
 
         internal ItemsClass(List<ItemClass> list) { items = list; }
@@ -81,21 +81,16 @@ namespace Microsoft.Office.Interop.Outlook
         public object this[object Index] { get { return items[Convert.ToInt32(Index) - 1]; } }
 
         /// <summary>
-        /// The items meeting a "[ReceivedTime] op 'date time'" condition, the date in the current
+        /// The items meeting a "[ReceivedTime] >= 'date time'" condition, the date in the current
         /// culture; any other condition fails as the client's does.
         /// </summary>
         public Items Restrict(string Filter)
         {
             Match match = Condition.Match(Filter ?? string.Empty);
             DateTime time;
-            if (!match.Success || !DateTime.TryParse(match.Groups[2].Value, CultureInfo.CurrentCulture, DateTimeStyles.None, out time))
+            if (!match.Success || !DateTime.TryParse(match.Groups[1].Value, CultureInfo.CurrentCulture, DateTimeStyles.None, out time))
                 throw new COMException("Cannot parse condition. Error at \"" + Filter + "\".");
-            string op = match.Groups[1].Value;
-            return new ItemsClass(items.Where(i =>
-            {
-                int c = i.ReceivedTime.CompareTo(time);
-                return op == ">=" ? c >= 0 : op == "<=" ? c <= 0 : op == ">" ? c > 0 : op == "<" ? c < 0 : op == "=" ? c == 0 : c != 0;
-            }).ToList());
+            return new ItemsClass(items.Where(i => i.ReceivedTime >= time).ToList());
         }
     }
 
