@@ -140,6 +140,21 @@ namespace DevExpress.Utils
             }
             HintWindow.ShowHint(title, text, indent, screenPoint);
         }
+
+        /// <summary>Shows the control's current SuperTip while the mouse rests on it.</summary>
+        internal static void ShowOnHover(Control control, Func<SuperToolTip> superTip)
+        {
+            control.MouseHover += delegate
+            {
+                if (superTip() != null)
+                    superTip().Show(Control.MousePosition);
+            };
+            control.MouseLeave += delegate
+            {
+                if (superTip() != null)
+                    HintWindow.HideHint();
+            };
+        }
     }
 
     public class ToolTipController : Component

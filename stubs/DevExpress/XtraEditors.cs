@@ -174,23 +174,13 @@ namespace DevExpress.XtraEditors
     /// <summary>A button in its skin's colours; its SuperTip shows while the mouse rests on it.</summary>
     public class SimpleButton : Button
     {
-        public SimpleButton() { LookAndFeel.Skin(this); }
+        public SimpleButton()
+        {
+            LookAndFeel.Skin(this);
+            SuperToolTip.ShowOnHover(this, () => SuperTip);
+        }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public SuperToolTip SuperTip { get; set; }
-
-        protected override void OnMouseHover(EventArgs e)
-        {
-            base.OnMouseHover(e);
-            if (SuperTip != null)
-                SuperTip.Show(MousePosition);
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            if (SuperTip != null)
-                HintWindow.HideHint();
-        }
     }
 
     /// <summary>
@@ -201,7 +191,11 @@ namespace DevExpress.XtraEditors
     {
         private LabelAutoSizeMode autoSizeMode = LabelAutoSizeMode.Default;
 
-        public LabelControl() { base.AutoSize = true; }
+        public LabelControl()
+        {
+            base.AutoSize = true;
+            SuperToolTip.ShowOnHover(this, () => SuperTip);
+        }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public bool AllowHtmlString { get; set; }
@@ -250,20 +244,6 @@ namespace DevExpress.XtraEditors
                 return;
             }
             TextRenderer.DrawText(e.Graphics, ShownText, Font, ClientRectangle, ForeColor, TextFormatFlags.WordBreak);
-        }
-
-        protected override void OnMouseHover(EventArgs e)
-        {
-            base.OnMouseHover(e);
-            if (SuperTip != null)
-                SuperTip.Show(MousePosition);
-        }
-
-        protected override void OnMouseLeave(EventArgs e)
-        {
-            base.OnMouseLeave(e);
-            if (SuperTip != null)
-                HintWindow.HideHint();
         }
     }
 
