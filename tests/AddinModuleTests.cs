@@ -48,6 +48,17 @@ namespace ImportantMail.Tests
         public void ToggleButtonHidesAndShowsThePane()
         {
             OutlookPane pane = store.Pane;
+            ImportantTask task = new ImportantTask(1, "invoice");
+            task.AddNewItem("ID-1", "anna@example.org", "Anna", "Invoice 42", DateTime.Now);
+            module.Tasks.Items.Add(task);
+            MainControlsTests.Answer(DialogResult.No);
+            AlertButton(0).PerformClick();
+            Assert.True(pane.Visible);
+            Assert.True(module.Reg.PaneVisible);
+            Assert.True(module.RibbonButtonManage.Pressed);
+            Assert.Equal(ADXMsoButtonState.adxMsoButtonDown, module.CommandBarButtonManage.State);
+
+            module.Tasks.Items.Clear();
             AlertButton(0).PerformClick();
             Assert.False(pane.Visible);
             Assert.False(module.Reg.PaneVisible);
@@ -66,8 +77,8 @@ namespace ImportantMail.Tests
             string[] lines = File.ReadAllLines(log);
             int start = Array.FindLastIndex(lines, l => l.EndsWith("AddinModule_AddinInitialize"));
             Assert.True(start >= 0);
-            Assert.Contains(lines.Skip(start), l => l.EndsWith("AddinModule_AddinBeginShutdown"));
-            Assert.EndsWith("AddinModule_AddinFinalize", lines.Last());
+            Assert.DoesNotContain(lines.Skip(start), l => l.Contains("OnError"));
+            Assert.EndsWith("AddinModule.adxOutlookEvents_Quit", lines.Last());
         }
     }
 }

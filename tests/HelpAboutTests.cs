@@ -22,8 +22,11 @@ namespace ImportantMail.Tests
             store.Dispose();
         }
 
-        /// <summary>Runs the action, closing each About dialog it opens; returns how many opened.</summary>
-        private static int AboutDialogs(Action action)
+        /// <summary>
+        /// Runs the action, closing each About dialog it opens (after its Help button, if asked);
+        /// returns how many opened.
+        /// </summary>
+        private static int AboutDialogs(Action action, bool help = false)
         {
             int opened = 0;
             using (Timer timer = new Timer { Interval = 100 })
@@ -33,6 +36,8 @@ namespace ImportantMail.Tests
                     foreach (aboutForm about in Application.OpenForms.OfType<aboutForm>().ToList())
                     {
                         opened++;
+                        if (help)
+                            ((Button)typeof(aboutForm).GetField("btnHelp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(about)).PerformClick();
                         about.Close();
                     }
                 };
@@ -67,10 +72,11 @@ namespace ImportantMail.Tests
         public void PaneButtonsOpenAboutHelpAndASupportMail()
         {
             store.Start();
-            Assert.Equal(1, AboutDialogs(() => ClickPaneButton("btnAbout")));
+            Assert.Equal(1, AboutDialogs(() => ClickPaneButton("btnAbout"), true));
 
             ClickPaneButton("btnHelp");
             Assert.EndsWith("help.chm::/first-start.html", store.Opened.Last());
+            Assert.Equal(store.Opened[0] + "::/first-start.html", store.Opened[1]);
 
             string lang = Environment.GetEnvironmentVariable("LANG");
             Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");

@@ -73,7 +73,7 @@ namespace ImportantMail.Tests
         }
 
         /// <summary>Answers the next message box with that button; the result gives its text.</summary>
-        private static Func<string> Answer(DialogResult result)
+        internal static Func<string> Answer(DialogResult result)
         {
             string text = null;
             Timer timer = new Timer { Interval = 100, Enabled = true };

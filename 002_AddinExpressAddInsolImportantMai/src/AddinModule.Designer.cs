@@ -439,8 +439,8 @@ namespace AddinExpress.AddIns.olImportantMail
             else
             {
                 Reg.PaneVisible = false;
-                ShowActiveWaitings(false);
                 ChangeCommandBarButtons(false);
+                ShowActiveWaitings(false);
             }
         }
 
@@ -491,6 +491,7 @@ namespace AddinExpress.AddIns.olImportantMail
                     {
                         RibbonButtonManage.Pressed = true;
                         ChangeCommandBarButtons(true);
+                        CurrentInstance.Reg.PaneVisible = true;
                         return;
                     }
                     ClosedForcibly = true;

@@ -378,7 +378,7 @@ namespace AddinExpress.AddIns.olImportantMail
       {
           get
           {
-              string helpPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase.Replace("file:///", ""));
+              string helpPath = adxUtils.GetAppDirectory();
               return Path.Combine(helpPath, "help.chm");
           }
       }

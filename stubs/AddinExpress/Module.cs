@@ -74,7 +74,9 @@ namespace AddinExpress.MSO
         /// What the client's add-in loader does at start: creates the registered module for the
         /// host application, raises AddinInitialize, connects the module's components to the
         /// client and its active explorer (buttons, application events, docked forms), then
-        /// raises AddinStartupComplete. The client's Quit disconnects the module.
+        /// raises AddinStartupComplete. The client reports version 14, which raises no shutdown
+        /// events at its exit (only when the user disconnects an add-in): at Quit the module's own
+        /// Quit handler shuts it down.
         /// </summary>
         public static ADXAddinModule Connect(string progId, object hostApplication)
         {
@@ -102,25 +104,12 @@ namespace AddinExpress.MSO
                     ((ADXOutlookAppEvents)c).Attach(app, module);
             }
             module.AddColorSchemeBox(explorer.ToolBar);
-            app.ApplicationEvents_11_Event_Quit += module.Disconnect;
             foreach (IComponent c in module.GetContainer().Components)
                 if (c is AddinExpress.OL.ADXOlFormsManager)
                     ((AddinExpress.OL.ADXOlFormsManager)c).Attach(explorer);
             module.Raise(() => module.AddinStartupComplete?.Invoke(module, EventArgs.Empty));
             return module;
         }
-
-        /// <summary>What the loader does once at shutdown: AddinBeginShutdown, then AddinFinalize.</summary>
-        public void Disconnect()
-        {
-            if (disconnected)
-                return;
-            disconnected = true;
-            Raise(() => AddinBeginShutdown?.Invoke(this, EventArgs.Empty));
-            Raise(() => AddinFinalize?.Invoke(this, EventArgs.Empty));
-        }
-
-        private bool disconnected;
 
         /// <summary>Runs a handler the way the loader does: an exception goes to OnError.</summary>
         internal void Raise(Action handler)
