@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using AddinExpress.AddIns.olImportantMail;
 using Microsoft.Office.Interop.Outlook;
 using Xunit;
@@ -46,6 +48,36 @@ namespace ImportantMail.Tests
 
             ImportantTask task = module.Tasks.Items.Single();
             Assert.Equal("Invoice 2", Assert.Single(task.Items).Subject);
+        }
+
+        [Fact]
+        public void ADeletedAlertIsNotFoundAgainByTheNextRescan()
+        {
+            AddinModule module = store.Start();
+            module.Tasks.AddNewTask("budget");
+            // The newest message sets the sync time; the rescan filter starts a minute before it, cut to the minute.
+            DateTime minute = DateTime.Today.AddMinutes((int)DateTime.Now.TimeOfDay.TotalMinutes + 2);
+            store.Write("Personal Folders/Inbox", "a.eml", "Anna <anna@example.org>", "Budget A to delete", minute.AddSeconds(5));
+            store.Write("Personal Folders/Inbox", "b.eml", "Bob <bob@example.org>", "Lunch", minute.AddSeconds(95));
+            module.SyncComponent.DoSync();
+            ImportantTask task = module.Tasks.Items.Single();
+            module.Tasks.RemoveTaskItem(Assert.Single(task.Items).EntryID);
+
+            module.SyncComponent.DoSync();
+
+            Assert.Empty(task.Items);
+        }
+
+        [Fact]
+        public void TheFirstRuleStartsTheTimedRescan()
+        {
+            AddinModule module = store.Start();
+            module.Tasks.AddNewTask("budget");
+            store.Write("Personal Folders/Projects", "1.eml", "Anna <anna@example.org>", "Budget", DateTime.Now);
+            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; Thread.Sleep(50))
+                Application.DoEvents();
+
+            Assert.Equal(1, module.Tasks.FindCount);
         }
     }
 }

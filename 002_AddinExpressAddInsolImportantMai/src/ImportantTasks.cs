@@ -434,6 +434,7 @@ namespace AddinExpress.AddIns.olImportantMail
         private void StartSyncComponent()
         {
             (ADXAddinModule.CurrentInstance as AddinModule).SyncComponent.StartSyncs();
+            (ADXAddinModule.CurrentInstance as AddinModule).SyncComponent.StartFirstTimer();
         }
 
         private void StopSyncComponent()

@@ -2,8 +2,8 @@
  * Keeps a list of handled messages and a last-check time for each top-level Outlook folder, and
  * writes both to one XML file whose folder is worked out again on every access. Load fills the two
  * lists from the file. Add, Remove and Contains change or query the message list. The sync-time
- * methods move a folder's time forward, drop its messages received more than a minute before that
- * time, and then call Save. Save rewrites the whole file from memory, so changes to the lists are
+ * methods move a folder's time forward, drop its messages received before the minute preceding
+ * that time, and then call Save. Save rewrites the whole file from memory, so changes to the lists are
  * kept only after a method that calls Save has run.
  */
 using System;
@@ -431,15 +431,15 @@ namespace AddinExpress.AddIns.olImportantMail
         }
 
         /// <summary>
-        /// The cutoff is moved one minute earlier, so items received in the last minute before the
-        /// sync time are kept. For a sync time of 10:05:30 the cutoff is 10:04:30: an item at
-        /// 10:04:45 stays and one at 10:04:00 is removed. Only items of the given account are
-        /// affected.
+        /// The cutoff is moved one minute earlier and back to the start of that minute, where the
+        /// next rescan's filter (GetSyncTimeShort) starts, so every item that filter can return is
+        /// kept. For a sync time of 10:05:30 the cutoff is 10:04:00: an item at 10:04:00 stays and
+        /// one at 10:03:59 is removed. Only items of the given account are affected.
         /// </summary>
         public void RemoveByTime(DateTime dateTime, string accountID)
         {
             
-                dateTime = dateTime.AddMinutes(-1);
+                dateTime = dateTime.AddMinutes(-1).AddTicks(-(dateTime.Ticks % TimeSpan.TicksPerMinute));
 
                 // Matches are gathered first and removed in a second loop, because changing Items
                 // while enumerating it would throw.
