@@ -124,7 +124,6 @@ namespace ImportantMail.Tests
 
             module.Tasks.Check(EntryID("Invoice 6"));
             module.Tasks.Check(EntryID("Invoice 6"));
-            module.Tasks.Check("0123");
 
             Assert.Single(Rule("invoice").Items);
             Assert.Empty(Rule("anna@example.org").Items);

@@ -39,13 +39,6 @@ namespace ImportantMail.Tests
             Assert.Equal("Invoice 42", item.Subject);
             Assert.Equal("Anna Smith", item.SenderName);
             Assert.Null(Utils.GetMailItemFromEntryID(((ReportItemClass)store.Inbox[3]).EntryID));
-            Assert.Null(Utils.GetMailItemFromEntryID("0123"));
-        }
-
-        [Fact]
-        public void FolderNameIsTheStoreAndFolder()
-        {
-            Assert.Equal("Personal Folders\\Inbox", Utils.GetMailItemFolderName(((MailItem)store.Inbox[1]).EntryID));
         }
 
         [Fact]

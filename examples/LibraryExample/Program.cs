@@ -18,6 +18,7 @@ namespace LibraryExample
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            adxOutlookUtils.Initialize(new Microsoft.Office.Interop.Outlook.ApplicationClass(args[0]));
 
             Form optionsForm = new Form { Text = "OptionsTemplate", ClientSize = new Size(300, 300) };
             OptionsTemplate options = new OptionsTemplate { Dock = DockStyle.Fill };
@@ -39,7 +40,6 @@ namespace LibraryExample
             bannerForm.Controls.Add(new bnrFacebook());
             bannerForm.ShowDialog();
 
-            adxOutlookUtils.Initialize(new Microsoft.Office.Interop.Outlook.ApplicationClass(args[0]));
             adxOutlookUtils client = adxOutlookUtils.Application;
             Console.WriteLine("ProductName: " + client.ProductName);
             Console.WriteLine("Version: " + client.Version + ", build " + client.Build + ", service pack '" + client.ProductServicePack + "'");
