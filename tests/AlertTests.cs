@@ -47,7 +47,7 @@ namespace ImportantMail.Tests
             Items inbox = store.Inbox;
             for (int i = 1; i <= inbox.Count; i++)
             {
-                MailItem item = inbox[i] as MailItem;
+                MailItemClass item = inbox[i] as MailItemClass;
                 if (item != null && item.Subject == subject)
                     return item.EntryID;
             }
@@ -93,7 +93,7 @@ namespace ImportantMail.Tests
             store.Write("Work/Inbox", "1.eml", "Carl <carl@example.org>", "Invoice 1", DateTime.Now.AddHours(-1));
             module.SyncComponent.StopSyncs();
             module.SyncComponent.StartSyncs();
-            string work = module.OutlookApp.Session.Folders["Work"].EntryID;
+            string work = module.OutlookApp.Session.Folders[2].EntryID; // stores in name order: Personal Folders, Work
             AddinSettings.AddExcludedStorage(work);
             store.Write("Work/Inbox", "2.eml", "Carl <carl@example.org>", "Invoice 2", DateTime.Now);
             store.Write("Personal Folders/Inbox", "1.eml", "Mail Delivery <postmaster@example.org>", "Undeliverable", DateTime.Now,

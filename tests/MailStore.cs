@@ -72,7 +72,7 @@ namespace ImportantMail.Tests
 
         public Items Inbox
         {
-            get { return Module.OutlookApp.Session.Folders["Personal Folders"].Folders["Inbox"].Items; }
+            get { return Module.OutlookApp.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox).Items; }
         }
 
         public void Dispose()

@@ -34,7 +34,7 @@ namespace ImportantMail.Tests
         [Fact]
         public void MailItemIsFoundByEntryID()
         {
-            MailItem item = Utils.GetMailItemFromEntryID(((MailItem)store.Inbox[1]).EntryID);
+            MailItemClass item = (MailItemClass)Utils.GetMailItemFromEntryID(((MailItemClass)store.Inbox[1]).EntryID);
 
             Assert.Equal("Invoice 42", item.Subject);
             Assert.Equal("Anna Smith", item.SenderName);

@@ -12,10 +12,10 @@ using Microsoft.Office.Interop.Outlook;
 
 namespace AddinExpress.OL
 {
-    public enum ADXOlReadingPaneLayout { adxOlPreviewHide = 0, adxOlPreviewRight = 0x1C36, adxOlPreviewBottom = 0x1C37 }
+    public enum ADXOlReadingPaneLayout { adxOlPreviewHide = 0, adxOlPreviewRight = 0x1C36 }
     public enum ADXOlExplorerLayout { adxExplorerVerticalReadingPane, adxPaneHidden, adxPaneOnBottom }
     public enum ADXOlSplitterBehavior { adxResizable, adxNotResizable }
-    public enum ADXOlCachingStrategy { adxNoCaching, adxStoreCached }
+    public enum ADXOlCachingStrategy { adxStoreCached }
     [Flags] public enum ADXOlExplorerAllowedDropRegions { adxolText = 1, adxolRight = 2 }
     [Flags] public enum ADXOlExplorerItemTypes { adxolcontSystemExplorer = 1, adxolcontPublicExcl = 2, adxolcontPrivateExcl = 4, adxolcontQuery = 8, adxolcontMail = 16, adxolcontPFolderExcl = 32, adxolcontMAPIOFolder = 64 }
     public enum ADXRegionBorderStyle { adxBorderNotSet }
@@ -33,9 +33,8 @@ namespace AddinExpress.OL
     public delegate void ADXPostMessageReceivedEventHandler(object sender, ADXPostMessageReceivedEventArgs e);
     public class ADXPostMessageReceivedEventArgs : EventArgs
     {
-        public ADXPostMessageReceivedEventArgs(IntPtr wParam, IntPtr lParam) { WParam = wParam; LParam = lParam; }
+        public ADXPostMessageReceivedEventArgs(IntPtr wParam) { WParam = wParam; }
         public IntPtr WParam { get; private set; }
-        public IntPtr LParam { get; private set; }
     }
 
     /// <summary>
@@ -207,7 +206,7 @@ namespace AddinExpress.OL
 
         public void ADXPostMessage(IntPtr wParam, IntPtr lParam)
         {
-            BeginInvoke((Action)(() => Item.Manager.Raise(() => ADXPostMessageReceived?.Invoke(this, new ADXPostMessageReceivedEventArgs(wParam, lParam)))));
+            BeginInvoke((Action)(() => Item.Manager.Raise(() => ADXPostMessageReceived?.Invoke(this, new ADXPostMessageReceivedEventArgs(wParam)))));
         }
 
         public event ADXSplitterMoveEventHandler ADXSplitterMove;

@@ -27,7 +27,7 @@ namespace AddinExpress.MSO
     public enum ADXOfficeHostApp { ohaOutlook }
     public enum ADXHostBitness { msoHostBitness32, msoHostBitness64 }
     public enum ADXRibbons { msrOutlookExplorer }
-    public enum ADXRibbonXControlSize { Regular, Large }
+    public enum ADXRibbonXControlSize { Large }
     public enum ADXMsoButtonState { adxMsoButtonUp, adxMsoButtonDown }
     public enum ADXMsoButtonStyle { adxMsoButtonIconAndCaption }
 

@@ -12,10 +12,10 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { True, False, Default }
-    public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
-    public enum ToolTipLocation { Default, BottomCenter, BottomLeft, BottomRight, TopCenter }
-    public enum ToolTipType { Default, Standard, SuperTip }
+    public enum DefaultBoolean { False }
+    public enum Trimming { Default, EllipsisCharacter }
+    public enum ToolTipLocation { BottomCenter }
+    public enum ToolTipType { SuperTip }
 
     public class AppearanceOptions
     {
@@ -235,7 +235,7 @@ namespace DevExpress.Utils
 
 namespace DevExpress.Utils.Drawing
 {
-    public enum ObjectState { Normal, Hot, Pressed, Disabled }
+    public enum ObjectState { Normal, Hot }
 
     /// <summary>A Graphics with the solid brushes drawn with it, freed together.</summary>
     public class GraphicsCache : IDisposable
@@ -326,10 +326,8 @@ namespace DevExpress.Skins
     /// <summary>A skin as this stand-in draws it: its name, resource prefix and three colours.</summary>
     public class Skin
     {
-        internal Skin(string name, string prefix)
+        internal Skin(string name)
         {
-            Name = name;
-            Prefix = prefix;
             // The colour family is the one the skin is named after (Blue, Black or Gray).
             bool black = name.Contains("Black");
             BackColor = black ? Color.FromArgb(70, 70, 70) : name.Contains("Gray") ? Color.FromArgb(215, 218, 224) : Color.FromArgb(214, 227, 242);
@@ -337,8 +335,6 @@ namespace DevExpress.Skins
             BorderColor = black ? Color.FromArgb(30, 30, 30) : name.Contains("Gray") ? Color.FromArgb(120, 123, 130) : Color.FromArgb(101, 145, 191);
         }
 
-        public string Name { get; private set; }
-        public string Prefix { get; private set; }
         internal Color BackColor { get; private set; }
         internal Color ForeColor { get; private set; }
         internal Color BorderColor { get; private set; }
@@ -353,8 +349,8 @@ namespace DevExpress.Skins
 
         private SkinManager()
         {
-            skins["Blue"] = new Skin("Blue", "");
-            skins["Black"] = new Skin("Black", "");
+            skins["Blue"] = new Skin("Blue");
+            skins["Black"] = new Skin("Black");
         }
 
         /// <summary>
@@ -373,7 +369,7 @@ namespace DevExpress.Skins
                         continue;
                     string[] info = (string[])property.GetValue(skinClass ?? (skinClass = Activator.CreateInstance(type)), null);
                     lock (skins)
-                        skins[info[0]] = new Skin(info[0], info[1]);
+                        skins[info[0]] = new Skin(info[0]);
                     found = true;
                 }
             }

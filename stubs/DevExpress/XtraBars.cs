@@ -10,11 +10,11 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
-    public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-    public enum BarLinkUserDefines { None, Caption, Glyph, PaintStyle }
-    public enum BarCanDockStyle { All, Floating, Left, Top, Right, Bottom, Standalone }
-    public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
+    public enum BarItemVisibility { Always, Never }
+    public enum BarItemPaintStyle { Standard, CaptionGlyph }
+    public enum BarLinkUserDefines { PaintStyle }
+    public enum BarCanDockStyle { Standalone }
+    public enum BarDockStyle { Standalone }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
@@ -39,7 +39,7 @@ namespace DevExpress.XtraBars
 
         public void PerformClick() { ItemClick?.Invoke(this, new ItemClickEventArgs(this)); }
 
-        internal bool Shown { get { return Visibility == BarItemVisibility.Always || Visibility == BarItemVisibility.OnlyInRuntime; } }
+        internal bool Shown { get { return Visibility == BarItemVisibility.Always; } }
     }
 
     public class BarButtonItem : BarItem

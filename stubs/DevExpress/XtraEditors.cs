@@ -14,8 +14,8 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
-    public enum CheckStyles { Standard, Radio, Default }
+    public enum BorderStyles { Default, NoBorder, Simple }
+    public enum CheckStyles { Default }
 
     public class CheckedListBoxItem
     {
@@ -133,7 +133,7 @@ namespace DevExpress.XtraEditors.Repository
 
 namespace DevExpress.XtraEditors
 {
-    public enum LabelAutoSizeMode { None, Default, Horizontal, Vertical }
+    public enum LabelAutoSizeMode { Default, Horizontal, Vertical }
 
     public class XtraForm : Form
     {

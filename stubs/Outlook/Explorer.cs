@@ -84,7 +84,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public bool IsPaneVisible(OlPane Pane)
         {
-            return Pane == OlPane.olPreview ? previewShown : Pane == OlPane.olFolderList || Pane == OlPane.olNavigationPane;
+            return Pane == OlPane.olPreview && previewShown;
         }
 
         public void Display()
@@ -122,10 +122,7 @@ namespace Microsoft.Office.Interop.Outlook
             foreach (string file in ApplicationClass.Messages(currentDir))
             {
                 ItemClass item = app.OpenItem(file);
-                ListViewItem row = new ListViewItem(new[] { item.SenderName, item.Subject, item.ReceivedTime.ToString("g") }) { Tag = file };
-                if (item.UnRead)
-                    row.Font = new Font(messageList.Font, FontStyle.Bold);
-                messageList.Items.Add(row);
+                messageList.Items.Add(new ListViewItem(new[] { item.SenderName, item.Subject, item.ReceivedTime.ToString("g") }) { Tag = file });
             }
             messageList.EndUpdate();
             ShowPreview();
@@ -136,16 +133,11 @@ namespace Microsoft.Office.Interop.Outlook
             return messageList.SelectedItems.Cast<ListViewItem>().Where(r => File.Exists((string)r.Tag)).Select(r => app.OpenItem((string)r.Tag)).ToList();
         }
 
-        /// <summary>The reading pane shows the first selected message and marks it read.</summary>
+        /// <summary>The reading pane shows the first selected message.</summary>
         private void ShowPreview()
         {
             ItemClass item = SelectedItems().FirstOrDefault();
             readingPane.Text = item != null ? item.Text : string.Empty;
-            if (item != null)
-            {
-                item.UnRead = false;
-                messageList.SelectedItems[0].Font = messageList.Font;
-            }
         }
 
         /// <summary>

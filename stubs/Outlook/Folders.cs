@@ -28,17 +28,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public int Count { get { return dirs.Length; } }
 
-        /// <summary>A folder by its 1-based position or by its name.</summary>
-        public MAPIFolder this[object Index]
-        {
-            get
-            {
-                string dir = Index is string ? dirs.FirstOrDefault(d => Path.GetFileName(d) == (string)Index) : dirs[Convert.ToInt32(Index) - 1];
-                if (dir == null)
-                    throw new COMException("The attempted operation failed. An object could not be found.");
-                return new MAPIFolderClass(app, dir);
-            }
-        }
+        /// <summary>A folder by its 1-based position.</summary>
+        public MAPIFolder this[object Index] { get { return new MAPIFolderClass(app, dirs[Convert.ToInt32(Index) - 1]); } }
     }
 
     public class MAPIFolderClass : MAPIFolder
@@ -165,7 +156,6 @@ namespace Microsoft.Office.Interop.Outlook
         public string EntryID { get { return app.ToEntryID(message.FilePath); } }
         public object Parent { get { return new MAPIFolderClass(app, Path.GetDirectoryName(message.FilePath)); } }
         public bool Sent { get { return FolderName != "Outbox" && message.Header("X-Unsent") != "1"; } }
-        public bool UnRead { get { return !app.ReadItems.Contains(message.FilePath); } set { if (value) app.ReadItems.Remove(message.FilePath); else app.ReadItems.Add(message.FilePath); } }
 
         public string SenderEmailAddress
         {
@@ -213,10 +203,9 @@ namespace Microsoft.Office.Interop.Outlook
             }
         }
 
-        /// <summary>Opens the message in a window of its own and marks it read.</summary>
+        /// <summary>Opens the message in a window of its own.</summary>
         public void Display(object Modal)
         {
-            UnRead = false;
             Form window = new Form { Text = Subject, Size = new Size(640, 480) };
             window.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, BackColor = SystemColors.Window, Text = Text });
             if (Modal is bool && (bool)Modal)

@@ -10,8 +10,7 @@ namespace Microsoft.Office.Core
     public enum MsoAppLanguageID
     {
         msoLanguageIDInstall = 1,
-        msoLanguageIDUI = 2,
-        msoLanguageIDHelp = 3
+        msoLanguageIDUI = 2
     }
 
     public interface LanguageSettings
@@ -24,9 +23,7 @@ namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlDefaultFolders
     {
-        olFolderDeletedItems = 3,
         olFolderOutbox = 4,
-        olFolderSentMail = 5,
         olFolderInbox = 6
     }
 
@@ -37,10 +34,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlPane
     {
-        olOutlookBar = 1,
-        olFolderList = 2,
-        olPreview = 3,
-        olNavigationPane = 4
+        olPreview = 3
     }
 
     public interface _Application
@@ -75,7 +69,6 @@ namespace Microsoft.Office.Interop.Outlook
         Folders Folders { get; }
         Items Items { get; }
         OlItemType DefaultItemType { get; }
-        object Parent { get; }
     }
 
     public interface _Items
@@ -91,17 +84,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface MailItem
     {
-        string Subject { get; }
-        string Body { get; }
-        string SenderName { get; }
-        string SenderEmailAddress { get; }
-        string SenderEmailType { get; }
-        DateTime ReceivedTime { get; }
-        string EntryID { get; }
         object Parent { get; }
-        bool Sent { get; }
-        string ReceivedByName { get; }
-        bool UnRead { get; set; }
         void Display(object Modal);
     }
 
@@ -110,7 +93,6 @@ namespace Microsoft.Office.Interop.Outlook
         MAPIFolder CurrentFolder { get; set; }
         Selection Selection { get; }
         bool IsPaneVisible(OlPane Pane);
-        void Display();
     }
 
     public interface Selection
@@ -143,7 +125,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface SyncObject
     {
-        string Name { get; }
         void Start();
     }
 }

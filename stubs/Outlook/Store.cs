@@ -25,7 +25,6 @@ namespace Microsoft.Office.Interop.Outlook
     public class ApplicationClass : _Application
     {
         internal readonly string StoreFolder;
-        internal readonly HashSet<string> ReadItems = new HashSet<string>();
         private readonly NameSpaceClass session;
         private readonly Timer mailTimer;
         private HashSet<string> inboxFiles;
@@ -176,9 +175,7 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>The default folders are those of the first store.</summary>
         public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType)
         {
-            string name = FolderType == OlDefaultFolders.olFolderSentMail ? "Sent Items"
-                : FolderType == OlDefaultFolders.olFolderDeletedItems ? "Deleted Items"
-                : FolderType.ToString().Substring("olFolder".Length);
+            string name = FolderType.ToString().Substring("olFolder".Length);
             string dir = IOPath.Combine(ApplicationClass.SubFolders(app.StoreFolder)[0], name);
             Directory.CreateDirectory(dir);
             return new MAPIFolderClass(app, dir);
@@ -197,8 +194,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         private readonly ApplicationClass app;
         internal SyncObjectClass(ApplicationClass application) { app = application; }
-
-        public string Name { get { return "All Accounts"; } }
 
         /// <summary>A Send/Receive: sends the Outboxes, then takes in the mail that arrived.</summary>
         public void Start()

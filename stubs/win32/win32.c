@@ -1,7 +1,7 @@
 /*
- * Stands in for the Windows API entries (user32, kernel32, gdi32) the add-in P/Invokes and Mono
- * lacks. Windows are those of Mono's own System.Windows.Forms (its X11 driver, reached through
- * the embedding API of the running runtime); the screen and cursors come from the X server.
+ * Stands in for the Windows API entries (user32, kernel32) the add-in P/Invokes and Mono lacks.
+ * Windows are those of Mono's own System.Windows.Forms (its X11 driver, reached through the
+ * embedding API of the running runtime); the screen and cursors come from the X server.
  */
 #include <dlfcn.h>
 #include <pthread.h>
@@ -10,7 +10,6 @@
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
-#include <unistd.h>
 
 typedef intptr_t HWND;
 typedef struct mono Mono; /* any runtime object: image, class, method, field, managed object */
@@ -30,8 +29,6 @@ extern char *mono_array_addr_with_size(Mono *array, int size, uintptr_t index);
 extern uintptr_t mono_array_length(Mono *array);
 extern char *mono_string_to_utf8(Mono *s);
 extern void mono_free(void *p);
-extern Mono *mono_thread_current(void);
-extern int32_t mono_thread_get_managed_id(Mono *thread);
 extern void *mono_threads_enter_gc_unsafe_region(void **stackdata);
 extern void mono_threads_exit_gc_unsafe_region(void *cookie, void **stackdata);
 
@@ -78,7 +75,7 @@ static Mono *window_object(HWND h)
 	return h ? swf_call("Hwnd", NULL, "ObjectFromHandle", 1, args) : NULL;
 }
 
-/* ---- X server: the screen, window geometry, cursors (libX11 and libXcursor, loaded at run time) */
+/* ---- X server: window geometry, cursors (libX11 and libXcursor, loaded at run time) */
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static void *dpy;
@@ -86,13 +83,9 @@ static unsigned long root;
 static int x_tried, have_xcursor;
 static void *(*XOpenDisplay)(const char *);
 static unsigned long (*XDefaultRootWindow)(void *);
-static int (*XDefaultScreen)(void *), (*XDefaultDepth)(void *, int);
-static int (*XDisplayWidth)(void *, int), (*XDisplayHeight)(void *, int);
-static int (*XDisplayWidthMM)(void *, int), (*XDisplayHeightMM)(void *, int);
 static int (*XGetGeometry)(void *, unsigned long, unsigned long *, int *, int *, unsigned *, unsigned *, unsigned *, unsigned *);
 static int (*XTranslateCoordinates)(void *, unsigned long, unsigned long, int, int, int *, int *, unsigned long *);
-static int (*XQueryTree)(void *, unsigned long, unsigned long *, unsigned long *, unsigned long **, unsigned *);
-static int (*XFree)(void *), (*XSync)(void *, int), (*XFreeCursor)(void *, unsigned long);
+static int (*XSync)(void *, int), (*XFreeCursor)(void *, unsigned long);
 static struct xcursor_image { unsigned version, size, width, height, xhot, yhot, delay; uint32_t *pixels; } *(*XcursorImageCreate)(int, int);
 static unsigned long (*XcursorImageLoadCursor)(void *, void *);
 static void (*XcursorImageDestroy)(void *);
@@ -106,9 +99,7 @@ static void *display(void)
 		return dpy;
 	x_tried = 1;
 	x = dlopen("libX11.so.6", RTLD_LAZY);
-	if (x && SYM(x, XOpenDisplay) && SYM(x, XDefaultRootWindow) && SYM(x, XDefaultScreen) && SYM(x, XDefaultDepth)
-	    && SYM(x, XDisplayWidth) && SYM(x, XDisplayHeight) && SYM(x, XDisplayWidthMM) && SYM(x, XDisplayHeightMM)
-	    && SYM(x, XGetGeometry) && SYM(x, XTranslateCoordinates) && SYM(x, XQueryTree) && SYM(x, XFree)
+	if (x && SYM(x, XOpenDisplay) && SYM(x, XDefaultRootWindow) && SYM(x, XGetGeometry) && SYM(x, XTranslateCoordinates)
 	    && SYM(x, XSync) && SYM(x, XFreeCursor) && (dpy = XOpenDisplay(NULL)))
 		root = XDefaultRootWindow(dpy);
 	c = dlopen("libXcursor.so.1", RTLD_LAZY);
@@ -124,19 +115,19 @@ static unsigned long root_window(void)
 	return root;
 }
 
-/* ---- small tables: registered messages, window longs, hooks, cursors */
+/* ---- small tables: registered messages, window longs, cursors */
 
-struct node { struct node *next; intptr_t a, b, c, d; char name[]; };
-static struct node *messages, *longs, *hooks, *cursors;
+struct node { struct node *next; intptr_t a, b, c; char name[]; };
+static struct node *messages, *longs, *cursors;
 
-static struct node *add(struct node **list, intptr_t a, intptr_t b, intptr_t c, const char *name)
+static void add(struct node **list, intptr_t a, intptr_t b, intptr_t c, const char *name)
 {
 	struct node *n = calloc(1, sizeof *n + (name ? strlen(name) + 1 : 0));
 	n->a = a, n->b = b, n->c = c;
 	if (name)
 		strcpy(n->name, name);
 	n->next = *list;
-	return *list = n;
+	*list = n;
 }
 
 static int drop(struct node **list, intptr_t a)
@@ -152,15 +143,6 @@ static int drop(struct node **list, intptr_t a)
 }
 
 /* ---- kernel32 */
-
-/* Thread ids are Mono's managed thread ids, as GetWindowThreadProcessId reports them. */
-uint32_t GetCurrentThreadId(void)
-{
-	MANAGED_BEGIN;
-	uint32_t id = mono_thread_get_managed_id(mono_thread_current());
-	MANAGED_END;
-	return id;
-}
 
 /* The user's locale from LC_ALL, LC_MESSAGES or LANG (e.g. de_DE.UTF-8); 1033 (en-US) otherwise. */
 int GetUserDefaultLCID(void)
@@ -253,21 +235,6 @@ int IsWindow(HWND h)
 /* Mono's windows take UTF-16 text, as Unicode windows do. */
 int IsWindowUnicode(HWND h) { return IsWindow(h); }
 
-uint32_t GetWindowThreadProcessId(HWND h, uint32_t *pid)
-{
-	uint32_t id = 0;
-	MANAGED_BEGIN;
-	Mono *w = window_object(h), *queue = NULL, *thread;
-	if (w)
-		field(w, "queue", &queue);
-	if (queue && (thread = swf_call(NULL, queue, "get_Thread", 0, NULL)))
-		id = mono_thread_get_managed_id(thread);
-	MANAGED_END;
-	if (id && pid)
-		*pid = getpid();
-	return id;
-}
-
 /* The active window as Mono's X11 driver sees it, or the desktop (the root window) when none is
  * (Mono keeps a closed window as the active one until another is activated). */
 HWND GetForegroundWindow(void)
@@ -346,56 +313,6 @@ int GetClassName(HWND h, char *buf, int size)
 	return strlen(buf);
 }
 
-/* Child windows of parent (top-level windows when it is 0), topmost first, after childAfter. */
-HWND FindWindowEx(HWND parent, HWND after, const char *klass, const char *title)
-{
-	unsigned long r, p, *kids = NULL, x_parent = parent ? (unsigned long)parent : root_window();
-	unsigned count = 0;
-	HWND found = 0;
-	char text[512];
-	if ((klass && strcmp(klass, window_class)) || !IsWindow(x_parent))
-		return 0;
-	pthread_mutex_lock(&lock);
-	if (x_parent && display() && !XQueryTree(dpy, x_parent, &r, &p, &kids, &count))
-		count = 0;
-	pthread_mutex_unlock(&lock);
-	for (int i = count; i-- > 0 && !found;) {
-		HWND h = 0;
-		MANAGED_BEGIN;
-		Mono *o = window_object(kids[i]);
-		if (o)
-			field(o, "handle", &h);
-		MANAGED_END;
-		if (h && !after && (!title || (GetWindowText(h, text, sizeof text), !strcmp(text, title))))
-			found = h;
-		if (h && h == after)
-			after = 0;
-	}
-	if (kids)
-		XFree(kids);
-	return found;
-}
-
-HWND GetFocus(void) { return swf_word("GetFocus", 0, NULL, sizeof(HWND)); }
-
-HWND SetFocus(HWND h)
-{
-	HWND previous = GetFocus();
-	void *args[] = { &h };
-	swf_word("SetFocus", 1, args, 0);
-	return previous;
-}
-
-/* Returns nonzero when the window was disabled before. */
-int EnableWindow(HWND h, int enable)
-{
-	uint8_t on = enable != 0;
-	void *args[] = { &h, &on };
-	int was_enabled = (uint8_t)swf_word("IsEnabled", 1, args, 1);
-	swf_word("EnableWindow", 2, args, 0);
-	return !was_enabled;
-}
-
 /* The key state Mono's X11 keyboard keeps per virtual key: 0x80 down, 0x01 toggled. */
 short GetKeyState(int vk)
 {
@@ -453,80 +370,6 @@ intptr_t SetWindowLong(HWND h, int index, int value) { return (int)set_long(h, i
 intptr_t SetWindowLongW(HWND h, int index, int value) { return (int)set_long(h, index, value); }
 intptr_t SetWindowLongPtr(HWND h, int index, intptr_t value) { return set_long(h, index, value); }
 intptr_t SetWindowLongPtrW(HWND h, int index, intptr_t value) { return set_long(h, index, value); }
-
-/* Procedures other than the default one are the add-in's WndProc delegates, which return int. */
-intptr_t CallWindowProc(void *proc, HWND h, int msg, intptr_t w, intptr_t l)
-{
-	if (!proc)
-		return 0;
-	if (proc == (void *)default_procedure)
-		return default_procedure(h, msg, w, l);
-	return ((int (*)(HWND, int, intptr_t, intptr_t))proc)(h, msg, w, l);
-}
-
-/* ---- user32: hooks are kept in chains per kind and thread, newest first; nothing raises them */
-
-typedef int (*hook_proc)(int, intptr_t, intptr_t);
-
-intptr_t SetWindowsHookEx(int kind, hook_proc proc, void *module, int thread)
-{
-	struct node *n;
-	if (!proc)
-		return 0;
-	pthread_mutex_lock(&lock);
-	n = add(&hooks, 0, kind, thread, NULL);
-	n->a = (intptr_t)n, n->d = (intptr_t)proc;
-	pthread_mutex_unlock(&lock);
-	return n->a;
-}
-
-int UnhookWindowsHookEx(intptr_t hook)
-{
-	pthread_mutex_lock(&lock);
-	int found = drop(&hooks, hook);
-	pthread_mutex_unlock(&lock);
-	return found;
-}
-
-int CallNextHookEx(intptr_t hook, int code, intptr_t w, intptr_t l)
-{
-	hook_proc next = NULL;
-	struct node *n, *at;
-	pthread_mutex_lock(&lock);
-	for (at = hooks; at && at->a != hook; at = at->next)
-		;
-	for (n = at ? at->next : NULL; n && !next; n = n->next)
-		if (n->b == at->b && n->c == at->c)
-			next = (hook_proc)n->d;
-	pthread_mutex_unlock(&lock);
-	return next ? next(code, w, l) : 0;
-}
-
-/* ---- gdi32: device contexts describe the screen */
-
-intptr_t GetDC(HWND h) { return h ? (IsWindow(h) ? h : 0) : (intptr_t)root_window(); }
-
-int ReleaseDC(HWND h, intptr_t dc) { return dc != 0; }
-
-int GetDeviceCaps(intptr_t dc, int index)
-{
-	int v = 0, s;
-	pthread_mutex_lock(&lock);
-	if (dc && display()) {
-		s = XDefaultScreen(dpy);
-		switch (index) {
-		case 4: v = XDisplayWidthMM(dpy, s); break;            /* HORZSIZE */
-		case 6: v = XDisplayHeightMM(dpy, s); break;           /* VERTSIZE */
-		case 8: case 118: v = XDisplayWidth(dpy, s); break;    /* HORZRES, DESKTOPHORZRES */
-		case 10: case 117: v = XDisplayHeight(dpy, s); break;  /* VERTRES, DESKTOPVERTRES */
-		case 12: v = XDefaultDepth(dpy, s); break;             /* BITSPIXEL */
-		case 14: v = 1; break;                                 /* PLANES */
-		case 88: case 90: v = 96; break;                       /* LOGPIXELSX, LOGPIXELSY */
-		}
-	}
-	pthread_mutex_unlock(&lock);
-	return v;
-}
 
 /* ---- user32: cursors become X cursors (0 when the data or the display cannot make one) */
 
@@ -600,23 +443,6 @@ intptr_t CreateIconFromResource(const unsigned char *bits, uint32_t size, int ic
 	if (icon)
 		return dib_cursor(bits, size, (int)rd32(bits + 4) / 2, (int)rd32(bits + 8) / 4);
 	return dib_cursor(bits + 4, size - 4, rd16(bits), rd16(bits + 2));
-}
-
-/* A .cur or .ico file: its first image. */
-intptr_t LoadCursorFromFile(const char *path)
-{
-	unsigned char *buf = malloc(1 << 20);
-	FILE *f = buf && path ? fopen(path, "rb") : NULL;
-	size_t n = f ? fread(buf, 1, 1 << 20, f) : 0;
-	intptr_t cursor = 0;
-	if (f)
-		fclose(f);
-	if (n >= 22 && rd16(buf) == 0 && (rd16(buf + 2) == 1 || rd16(buf + 2) == 2) && rd16(buf + 4) && rd32(buf + 18) < n) {
-		unsigned at = rd32(buf + 18), cur = rd16(buf + 2) == 2;
-		cursor = dib_cursor(buf + at, n - at, cur ? rd16(buf + 10) : buf[6] / 2, cur ? rd16(buf + 12) : buf[7] / 2);
-	}
-	free(buf);
-	return cursor;
 }
 
 int DestroyIcon(intptr_t cursor)
