@@ -88,6 +88,16 @@ namespace ImportantMail.Tests
         }
 
         [Fact]
+        public void TheFirstRuleStartsTheTimedRescanOfOtherFolders()
+        {
+            // The run began with no rules; the constructor added the first.
+            store.Write("Personal Folders/Projects", "1.eml", "Carl <carl@example.org>", "Invoice 3", DateTime.Now);
+            WaitForAlerts(1);
+
+            Assert.Equal("Invoice 3", Assert.Single(Rule("invoice").Items).Subject);
+        }
+
+        [Fact]
         public void ExcludedStoresAndReportsAreSkipped()
         {
             store.Write("Work/Inbox", "1.eml", "Carl <carl@example.org>", "Invoice 1", DateTime.Now.AddHours(-1));

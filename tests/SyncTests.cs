@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
-using System.Windows.Forms;
 using AddinExpress.AddIns.olImportantMail;
 using Microsoft.Office.Interop.Outlook;
 using Xunit;
@@ -66,18 +64,6 @@ namespace ImportantMail.Tests
             module.SyncComponent.DoSync();
 
             Assert.Empty(task.Items);
-        }
-
-        [Fact]
-        public void TheFirstRuleStartsTheTimedRescan()
-        {
-            AddinModule module = store.Start();
-            module.Tasks.AddNewTask("budget");
-            store.Write("Personal Folders/Projects", "1.eml", "Anna <anna@example.org>", "Budget", DateTime.Now);
-            for (DateTime end = DateTime.Now.AddSeconds(10); module.Tasks.FindCount == 0 && DateTime.Now < end; Thread.Sleep(50))
-                Application.DoEvents();
-
-            Assert.Equal(1, module.Tasks.FindCount);
         }
     }
 }

@@ -3,8 +3,8 @@
  * writes both to one XML file whose folder is worked out again on every access. Load fills the two
  * lists from the file. Add, Remove and Contains change or query the message list. The sync-time
  * methods move a folder's time forward, drop its messages received before the minute preceding
- * that time, and then call Save. Save rewrites the whole file from memory, so changes to the lists are
- * kept only after a method that calls Save has run.
+ * that time, and then call Save. Save rewrites the whole file from memory, so changes to the lists
+ * are kept only after a method that calls Save has run.
  */
 using System;
 using System.Collections.Generic;

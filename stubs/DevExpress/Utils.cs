@@ -323,7 +323,7 @@ namespace DevExpress.Utils.Drawing
 
 namespace DevExpress.Skins
 {
-    /// <summary>A skin as this stand-in draws it: its name, resource prefix and three colours.</summary>
+    /// <summary>A skin as this stand-in draws it: three colours, from its name.</summary>
     public class Skin
     {
         internal Skin(string name)

@@ -42,13 +42,13 @@ static Mono *swf_class(const char *name)
 	return image ? mono_class_from_name(image, "System.Windows.Forms", name) : NULL;
 }
 
-/* Calls a method of System.Windows.Forms (static when obj is NULL); NULL when it fails. */
-static Mono *swf_call(const char *klass, Mono *obj, const char *name, int argc, void **args)
+/* Calls a static method of System.Windows.Forms; NULL when it fails. */
+static Mono *swf_call(const char *klass, const char *name, int argc, void **args)
 {
-	Mono *k = obj ? mono_object_get_class(obj) : swf_class(klass), *m, *exc = NULL, *r;
+	Mono *k = swf_class(klass), *m, *exc = NULL, *r;
 	if (!k || !(m = mono_class_get_method_from_name(k, name, argc)))
 		return NULL;
-	r = mono_runtime_invoke(m, obj, args, &exc);
+	r = mono_runtime_invoke(m, NULL, args, &exc);
 	return exc ? NULL : r;
 }
 
@@ -56,7 +56,7 @@ static intptr_t swf_word(const char *name, int argc, void **args, int size)
 {
 	intptr_t v = 0;
 	MANAGED_BEGIN;
-	Mono *r = swf_call("XplatUI", NULL, name, argc, args);
+	Mono *r = swf_call("XplatUI", name, argc, args);
 	if (r)
 		memcpy(&v, mono_object_unbox(r), size);
 	MANAGED_END;
@@ -72,7 +72,7 @@ static void field(Mono *obj, const char *name, void *value)
 static Mono *window_object(HWND h)
 {
 	void *args[] = { &h };
-	return h ? swf_call("Hwnd", NULL, "ObjectFromHandle", 1, args) : NULL;
+	return h ? swf_call("Hwnd", "ObjectFromHandle", 1, args) : NULL;
 }
 
 /* ---- X server: window geometry, cursors (libX11 and libXcursor, loaded at run time) */
@@ -291,7 +291,7 @@ int GetWindowText(HWND h, char *buf, int size)
 	if (!IsWindow(h))
 		return buf[0] = 0;
 	MANAGED_BEGIN;
-	if (swf_call("XplatUI", NULL, "GetText", 2, args) && text) {
+	if (swf_call("XplatUI", "GetText", 2, args) && text) {
 		char *s = mono_string_to_utf8(text);
 		n = snprintf(buf, size, "%s", s);
 		n = n < size ? n : size - 1;
