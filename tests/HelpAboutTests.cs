@@ -62,6 +62,7 @@ namespace ImportantMail.Tests
             Assert.EndsWith("help.chm::/first-start.html", Assert.Single(store.Opened));
             Assert.StartsWith("hh ", store.Opened[0]);
             Assert.False(store.Module.Reg.FirstStart);
+            Assert.False(new adxRegistry(@"Software\Sample Vendor\No such add-in").FirstStart);
 
             ((Microsoft.Office.Interop.Outlook.ApplicationClass)store.Module.OutlookApp).Quit();
             Assert.Equal(0, AboutDialogs(() => store.Start()));

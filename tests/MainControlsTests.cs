@@ -126,6 +126,11 @@ namespace ImportantMail.Tests
             TreeListHitInfo row = rules.CalcHitInfo(Cell(rules, 0, "Text"));
             Assert.Equal("Alert me when an e-mail with the text \"invoice\" arrives", row.Node.GetValue("Text"));
             Assert.True(row.Node.Checked);
+
+            AddRule("report");
+            ImportantTask report = module.Tasks.Items.Last();
+            Assert.False(module.Tasks.EditTask(report, "invoice"));
+            Assert.Equal("report", report.FilterString);
         }
 
         [Fact]

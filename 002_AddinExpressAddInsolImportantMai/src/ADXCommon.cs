@@ -269,13 +269,14 @@ namespace AddinExpress.AddIns.olImportantMail {
 
         /// <summary>
         /// Stored as a DWORD of 0 or 1. A missing value reads as true, since Convert.ToInt16(true)
-        /// is 1, and reading writes nothing back. Unlike the pane properties, it needs RegKey to be
-        /// open.
+        /// is 1, and reading writes nothing back. Like the pane properties, it is false without
+        /// RegKey, and setting it then does nothing.
         /// </summary>
         public bool FirstStart {
-            get { return Convert.ToBoolean(RegKey.GetValue("FirstStart", Convert.ToInt16(true))); }
+            get { return RegKey != null && Convert.ToBoolean(RegKey.GetValue("FirstStart", Convert.ToInt16(true))); }
             set {
-                RegKey.SetValue("FirstStart", Convert.ToInt16(value), Microsoft.Win32.RegistryValueKind.DWord);
+                if (RegKey != null)
+                    RegKey.SetValue("FirstStart", Convert.ToInt16(value), Microsoft.Win32.RegistryValueKind.DWord);
             }
         }
 
@@ -285,8 +286,8 @@ namespace AddinExpress.AddIns.olImportantMail {
         /// </summary>
         private Microsoft.Win32.RegistryKey RegKeyADX;
         /// <summary>
-        /// Root is opened writable and only used to open or create its Settings subkey; if Root is
-        /// missing, RegKey stays null and only the RegKeyADX settings work.
+        /// Root is opened writable and only used to open or create its Settings subkey, then closed;
+        /// if Root is missing, RegKey stays null and only the RegKeyADX settings work.
         /// </summary>
         public adxRegistry(string ARegistryPath) {
             Microsoft.Win32.RegistryKey Root = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(ARegistryPath, true);
@@ -297,6 +298,7 @@ namespace AddinExpress.AddIns.olImportantMail {
             }
             if (Root != null) {
                 RegKey = Root.CreateSubKey("Settings");
+                Root.Close();
             }
         }
         /// <summary>

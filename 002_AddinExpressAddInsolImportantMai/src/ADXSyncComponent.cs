@@ -371,15 +371,15 @@ namespace AddinExpress.AddIns.olImportantMail {
 
         /// <summary>
         /// Rescans at once after send/receive so that newly downloaded mail is found, then sets the
-        /// next tick for 11000 ms. Only the timer's own interval is set here; the next
-        /// TimerFirst_Tick steps on from the TimerInterval field.
+        /// next tick for 11000 ms; TimerFirst_Tick then steps on from 11000 to 33333.
         /// </summary>
         public void CurrentSyncObject_SyncEnd() {
             if (OutlookApplication == null) {
                 return;
             }
             DoSync();
-            TimerFirst.Interval = TimerIntervalSyncsFirst;
+            TimerInterval = TimerIntervalSyncsFirst;
+            TimerFirst.Interval = TimerInterval;
             TimerFirst.Start();
         }
 

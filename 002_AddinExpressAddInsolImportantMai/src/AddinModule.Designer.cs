@@ -303,6 +303,7 @@ namespace AddinExpress.AddIns.olImportantMail
         {
             if (OutlookApp == null) return;
             Log.AddMessage(" #### AddinModule_AddinBeginShutdown");
+            if (this.AddinShutDown) return;
             this.AddinShutDown = true;
             DisposeAddinComponents();
         }
@@ -313,6 +314,7 @@ namespace AddinExpress.AddIns.olImportantMail
             {
                 if (!AddinShutDown)
                     DisposeAddinComponents();
+                AddinShutDown = true;
                 Log.AddMessage(" #### AddinModule.adxOutlookEvents_Quit");
                 Log.Save(System.IO.Path.Combine(AddinSettings.DirectoryName, "adxlog.txt"));
             }

@@ -42,8 +42,8 @@ namespace AddinExpress.AddIns.olImportantMail
         #endregion
 
         /// <summary>
-        /// Set at shutdown start; it stops mail and sync events from reaching SyncComponent and
-        /// keeps Quit from disposing components twice.
+        /// Set at shutdown start or at Quit, whichever comes first; it stops mail and sync events
+        /// from reaching SyncComponent and keeps the other from disposing components twice.
         /// </summary>
         private bool AddinShutDown = false;
         /// <summary>

@@ -153,9 +153,10 @@ namespace AddinExpress.AddIns.olImportantMail {
 
         public static void Load() {
             if (CheckFile()) {
-                // Only this list is cleared before reading, so its contents reflect the file alone
+                // The two lists are cleared before reading, so their contents reflect the file alone
                 // after Load.
                 AutoCompleteCustomSource.Clear();
+                ExcludedStorages.Clear();
 
                 XmlDocument aXmlDocument = new XmlDocument();
                 if (aXmlDocument != null) {

@@ -570,10 +570,11 @@ namespace AddinExpress.AddIns.olImportantMail
 
         /// <summary>
         /// The new filter string is assigned before the duplicate test so that the test compares
-        /// the new value; only a unique result is saved.
+        /// the new value; only a unique result is saved, and a duplicate gets the old string back.
         /// </summary>
         public bool EditTask(ImportantTask TaskToEdit, string NewFilterString)
         {
+            string OldFilterString = TaskToEdit.FilterString;
             TaskToEdit.FilterString = NewFilterString;
 
             if (!this.Contains(TaskToEdit, TaskToEdit.ID))
@@ -582,6 +583,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 return true;
             }
 
+            TaskToEdit.FilterString = OldFilterString;
             return false;
         }
 
@@ -665,6 +667,7 @@ namespace AddinExpress.AddIns.olImportantMail
             if (CountNotCancelled == 0)
             {
                 ShowHideRulesTree(false);
+                StopSyncComponent();
             }
 
             InvalidateRules();

@@ -1088,8 +1088,8 @@ namespace AddinExpress.AddIns.olImportantMail
         }
 
         /// <summary>
-        /// Pushes the new filter to the model as given. RulesTree_CellValueChanged rewrites the
-        /// row's cells after this call.
+        /// Pushes the new filter to the model as given; the model refuses a duplicate.
+        /// RulesTree_CellValueChanged rewrites the row's cells from the model after this call.
         /// </summary>
         public void EditRule(TreeListNode NodeToEdit, string NewFilterString)
         {
@@ -1619,7 +1619,7 @@ namespace AddinExpress.AddIns.olImportantMail
         /// padding turned off. It opens under IxneNexButtonsDock, aligned to its left edge, and
         /// moves left when it would pass the right edge minus the scaled 11 margin. For example,
         /// dock X 530, popup 300 wide, control 641: 530 + 300 &gt; 630, so X becomes 641 − 300 − 11
-        /// = 330.
+        /// = 330. Once closed, the drop-down is disposed with the settings control it hosts.
         /// </summary>
         private void ShowPopupSettings()
         {
@@ -1647,6 +1647,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 xPoint = this.Width - host.Size.Width - offset;
             }
             Point locationPoint = this.PointToScreen(new Point(xPoint, this.IxneNexButtonsDock.Location.Y + this.IxneNexButtonsDock.Height));
+            host.Closed += delegate { BeginInvoke(new MethodInvoker(host.Dispose)); };
             host.Show(locationPoint);
         }
 
@@ -1902,6 +1903,7 @@ namespace AddinExpress.AddIns.olImportantMail
                     textRect = new Rectangle(textRect.X + width, textRect.Y, textRect.Width - width, textRect.Height);
                     e.Appearance.DrawString(e.Cache, filter, textRect, f, e.Appearance.GetForeBrush(e.Cache), sf);
                     width = e.Cache.CalcTextSize(filter, f, e.Appearance.GetStringFormat(), e.Bounds.Width).ToSize().Width;
+                    f.Dispose();
                     textRect = new Rectangle(textRect.X + width, textRect.Y, textRect.Width - width, textRect.Height);
                     e.Appearance.DrawString(e.Cache, text2, textRect, sf);
                 }
@@ -2615,12 +2617,6 @@ namespace AddinExpress.AddIns.olImportantMail
         {
             if (this.LatestContextMenuNode != null)
             {
-                EnableRule(this.LatestContextMenuNode, true);
-                this.LatestContextMenuNode.Checked = true;
-            }
-
-            if (this.LatestContextMenuNode != null)
-            {
                 if (doSelection)
                 {
                     for (int i = 0; i < this.RulesTree.Selection.Count; i++)
@@ -2670,9 +2666,9 @@ namespace AddinExpress.AddIns.olImportantMail
         }
 
         /// <summary>
-        /// The edited value is the filter loaded by RulesTree_ShownEditor. It is trimmed, saved
-        /// through EditRule, and then Text is rebuilt from the template and RuleFilter updated, so
-        /// the bold split in CustomDrawNodeCell stays in step.
+        /// The edited value is the filter loaded by RulesTree_ShownEditor. It is trimmed and, unless
+        /// empty, saved through EditRule; then Text is rebuilt from the template and RuleFilter
+        /// updated from the rule's filter, so the bold split in CustomDrawNodeCell stays in step.
         /// </summary>
         private void RulesTree_CellValueChanged(object sender, DevExpress.XtraTreeList.CellValueChangedEventArgs e)
         {
@@ -2682,7 +2678,9 @@ namespace AddinExpress.AddIns.olImportantMail
             }
 
             string newValue = e.Value.ToString().Trim();
-            EditRule(e.Node, newValue);
+            if (newValue.Length > 0)
+                EditRule(e.Node, newValue);
+            newValue = AddinModule.CurrentInstance.Tasks.GetTaskFromID(Convert.ToInt32(e.Node.GetValue("ID"))).FilterString;
 
             e.Node.SetValue("Text", string.Format("Alert me when an e-mail with the text \"{0}\" arrives", newValue));
             e.Node.SetValue("RuleFilter", newValue);

@@ -194,7 +194,7 @@ namespace AddinExpress.AddIns.olImportantMail
 					e.Cancel = true;
 
 
-            SpliterMoved = true;
+            SpliterMoved = !e.Cancel;
         }
 
 		private void OutlookPane_ADXAfterFormHide(object sender, AddinExpress.OL.ADXOlForm.ADXAfterFormHideEventArgs e)

@@ -407,6 +407,7 @@ namespace AddinExpress.AddIns.olImportantMail
           }
           // Shown modally; the caller gets the form's DialogResult once it closes.
           DialogResult  dlgResult = _aboutForm.ShowDialog();
+          _aboutForm.Dispose();
           _aboutForm = null;
           return dlgResult;
       }
