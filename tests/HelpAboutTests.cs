@@ -78,6 +78,8 @@ namespace ImportantMail.Tests
             ClickPaneButton("btnHelp");
             Assert.EndsWith("help.chm::/first-start.html", store.Opened.Last());
             Assert.Equal(store.Opened[0] + "::/first-start.html", store.Opened[1]);
+            AddinExpress.AddIns.Common.OL.adxHtmlHelp.ShowHelp("/opt/Important Mail/help.chm");
+            Assert.Equal("hh /opt/Important Mail/help.chm", store.Opened.Last());
 
             string lang = Environment.GetEnvironmentVariable("LANG");
             Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");

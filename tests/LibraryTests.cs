@@ -59,6 +59,20 @@ namespace ImportantMail.Tests
                 Assert.Equal(DialogResult.OK, ProgressForm.DialogExecute(e => { e.MaxValue = 2; e.UpdatePosition(); data = e.DataObj; }, true, 7, "Counting"));
             }
             Assert.Equal(7, data);
+
+            // A cancelled dialog leaves no cancel behind for the next job.
+            using (System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                cancel.Tick += delegate
+                {
+                    foreach (ProgressForm form in Application.OpenForms.OfType<ProgressForm>().ToList())
+                        Field<Button>(form, "cancelButton").PerformClick();
+                };
+                cancel.Start();
+                Assert.Equal(DialogResult.Cancel, ProgressForm.DialogExecute(null, true, null, "Counting"));
+            }
+            ProgressForm.DialogExecute(e => data = e.Cancel, false, null, "Counting");
+            Assert.Equal(false, data);
         }
 
         [Fact]
@@ -84,6 +98,14 @@ namespace ImportantMail.Tests
                 Thread.Sleep(50);
             Assert.Equal(IntPtr.Zero, ProgressForm.CurrentHandle);
             Assert.True(dialog.IsDisposed);
+
+            // A method that ends at once still finds the dialog up, and closes it.
+            IntPtr handle = IntPtr.Zero;
+            ProgressForm.DialogExecuteThread(e => handle = ProgressForm.CurrentHandle, true, null);
+            for (int i = 0; i < 60 && ProgressForm.CurrentHandle != IntPtr.Zero; i++)
+                Thread.Sleep(50);
+            Assert.NotEqual(IntPtr.Zero, handle);
+            Assert.Equal(IntPtr.Zero, ProgressForm.CurrentHandle);
         }
 
         [Fact]
@@ -134,10 +156,14 @@ namespace ImportantMail.Tests
         {
             using (MailStore store = new MailStore())
             {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Office\14.0\Outlook"))
+                    key.SetValue("Bitness", "x64");
                 adxOutlookUtils.Initialize(store.Start().OutlookApp);
+                Registry.LocalMachine.DeleteSubKeyTree(@"Software\Microsoft\Office\14.0");
                 Assert.Equal(OutlookVersion.OUTLOOK_2010, adxOutlookUtils.Application.appVersion);
                 Assert.Equal("Outlook 2010", adxOutlookUtils.Application.ProductName);
                 Assert.Equal(7015, adxOutlookUtils.Application.Build);
+                Assert.True(adxOutlookUtils.Application.Is64bit);
             }
         }
     }

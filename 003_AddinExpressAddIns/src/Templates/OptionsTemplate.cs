@@ -32,6 +32,7 @@ namespace AddinExpress.AddIns.Templates
 
         protected override void Dispose(bool disposing)
         {
+            DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged -= new EventHandler(DefaultLookAndFeel_StyleChanged);
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -55,6 +55,7 @@ namespace AddinExpress.AddIns.Templates
 		{
 			if( disposing )
 			{
+				DevExpress.LookAndFeel.UserLookAndFeel.Default.StyleChanged -= new EventHandler(DefaultLookAndFeel_StyleChanged);
 				if(components != null)
 				{
 					components.Dispose();
@@ -204,6 +205,7 @@ namespace AddinExpress.AddIns.Templates
 			DialogResult result = DialogResult.OK;
 
 			CurrentHandle = IntPtr.Zero;
+			cancel = false;
 
 			if (!showProgressDialog)
 			{
@@ -253,6 +255,7 @@ namespace AddinExpress.AddIns.Templates
 
 				ee.Reset();
 				thread.Start(new ThreadStartData(DevExpress.LookAndFeel.UserLookAndFeel.Default));
+				ee.WaitOne();
             
 				if ( progressMethod != null )
 				{
@@ -304,6 +307,7 @@ namespace AddinExpress.AddIns.Templates
 			progressForm.TopMost = true;
             
 			progressForm.ShowDialog();
+			threadData.MainLookAndFeel.StyleChanged -= new EventHandler(progressForm.MainLookAndFeel_StyleChanged);
             
 			CurrentHandle = IntPtr.Zero;
 			progressForm.Dispose();

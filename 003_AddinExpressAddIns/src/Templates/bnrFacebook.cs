@@ -102,7 +102,7 @@ namespace AddinExpress.AddIns.Templates
 				if (this.DesignMode)
 				{ return 0; }
 				RegistryKey regSubKey = null;
-				regSubKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(this.registryPath);
+				Microsoft.Win32.Registry.CurrentUser.CreateSubKey(this.registryPath).Close();
 				regSubKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(this.registryPath, false);
 				if (regSubKey != null)
 				{
@@ -114,7 +114,8 @@ namespace AddinExpress.AddIns.Templates
 						}
 					}
 
-					return Convert.ToInt16(regSubKey.GetValue("StartsCount", Convert.ToInt16(0)));
+					using (regSubKey)
+						return Convert.ToInt16(regSubKey.GetValue("StartsCount", Convert.ToInt16(0)));
 				}
 				else
 				{ return 0; }
@@ -126,6 +127,7 @@ namespace AddinExpress.AddIns.Templates
 				if (regSubKey != null)
 				{
 					regSubKey.SetValue("StartsCount", Convert.ToInt16(value), RegistryValueKind.DWord);
+					regSubKey.Close();
 				}
 			}
 		}
@@ -136,11 +138,12 @@ namespace AddinExpress.AddIns.Templates
 				if (this.DesignMode)
 				{ return false; }
 				RegistryKey regSubKey = null;
-				regSubKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(this.registryPath);
+				Microsoft.Win32.Registry.CurrentUser.CreateSubKey(this.registryPath).Close();
 				regSubKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(this.registryPath, false);
 				if (regSubKey != null)
 				{
-					return Convert.ToBoolean(regSubKey.GetValue("bLikeUsClicked", Convert.ToInt16(false)));
+					using (regSubKey)
+						return Convert.ToBoolean(regSubKey.GetValue("bLikeUsClicked", Convert.ToInt16(false)));
 				}
 				else
 				{ return false; }
@@ -152,6 +155,7 @@ namespace AddinExpress.AddIns.Templates
 				if (regSubKey != null)
 				{
 					regSubKey.SetValue("bLikeUsClicked", Convert.ToInt16(value), RegistryValueKind.DWord);
+					regSubKey.Close();
 				}
 			}
 		}
@@ -159,7 +163,7 @@ namespace AddinExpress.AddIns.Templates
 		public bnrFacebook()
 		{
 			InitializeComponent();
-			if (!this.DesignMode)
+			if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
 			{
 				this.Visible = !this.LikeUsClicked;
 				if (!this.LikeUsClicked)

@@ -97,7 +97,7 @@ namespace AddinExpress.AddIns.Common.OL
 		public const uint PR_SMTP_ADDRESS = 0x39FE001E;
 		public const uint PR_SMTP_ADDRESS_W = 0x39FE001F;
 
-		public const uint PR_CLIENT_SUBMIT_TIME = 0x0E060040;
+		public const uint PR_CLIENT_SUBMIT_TIME = 0x00390040;
 		public const uint PR_MESSAGE_FLAGS = 0x0E070003;
 		public const uint PR_MESSAGE_DELIVERY_TIME = 0x0E060040;
 		public const uint PR_RECEIVED_BY_NAME = 0x0040001F;
@@ -275,6 +275,12 @@ namespace AddinExpress.AddIns.Common.OL
 
 		[DllImport("MAPI32.DLL", EntryPoint="MAPIInitialize@4")]
 		public static extern int MAPIInitialize(IntPtr lpMapiInit);
+
+		[DllImport("MAPI32.DLL", EntryPoint="MAPIUninitialize@0")]
+		public static extern void MAPIUninitialize();
+
+		[DllImport("MAPI32.DLL", EntryPoint="MAPIAllocateBuffer@8")]
+		public static extern int MAPIAllocateBuffer(UInt32 cbSize, out IntPtr lppBuffer);
 
 		[DllImport("MAPI32.DLL", EntryPoint="MAPILogonEx@20")]
 		public static extern int MAPILogonEx(UInt32 ulUIParam, 

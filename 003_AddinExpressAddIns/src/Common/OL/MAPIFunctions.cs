@@ -133,7 +133,8 @@ namespace AddinExpress.AddIns.Common.OL
 				{
 					IntPtr pEntryIDPropTagRestriction = IntPtr.Zero;
 
-					IntPtr pLookupRestriction = Marshal.AllocHGlobal(16);
+					IntPtr pLookupRestriction;
+					MAPI.MAPIAllocateBuffer(16, out pLookupRestriction);
 					IntPtr pAdrList = Marshal.AllocHGlobal(16);
 
 					Marshal.WriteInt32(pLookupRestriction, 0x3001001E);
@@ -206,13 +207,13 @@ namespace AddinExpress.AddIns.Common.OL
 													pLocalPropVals = new IntPtr(
 														Marshal.ReadInt32(
 														new IntPtr(pLocalPV.ToInt32() + 4 * j)));
-													smtpAdress = Marshal.PtrToStringAnsi(
+													string proxyAddress = Marshal.PtrToStringAnsi(
 														pLocalPropVals);
 
-													if (smtpAdress.IndexOf("SMTP:") == 0)
+													if (proxyAddress.IndexOf("SMTP:") == 0)
 													{
-														smtpAdress = smtpAdress.Substring(5, 
-															smtpAdress.Length - 5); 
+														smtpAdress = proxyAddress.Substring(5, 
+															proxyAddress.Length - 5); 
                                                         break;
 													}
 												}
@@ -233,7 +234,7 @@ namespace AddinExpress.AddIns.Common.OL
 					finally
 					{
 						Marshal.FreeHGlobal(pEntryIDPropTagRestriction);								
-						Marshal.FreeHGlobal(pLookupRestriction);
+						MAPI.MAPIFreeBuffer(new IntPtr(Marshal.ReadInt32(new IntPtr(pAdrList.ToInt32() + 12))));
 						Marshal.FreeHGlobal(pAdrList);
 					}	
 				}
@@ -325,9 +326,10 @@ namespace AddinExpress.AddIns.Common.OL
 			IntPtr pPropValue = IntPtr.Zero;
 			IntPtr iUnk = IntPtr.Zero;
 			IntPtr pMessage = IntPtr.Zero;
+			bool initialized = false;
 			try
 			{
-				MAPI.MAPIInitialize(IntPtr.Zero);
+				initialized = MAPI.MAPIInitialize(IntPtr.Zero) == 0;
 				iUnk = Marshal.GetIUnknownForObject(oMAPIObject);
 					
 				// query for it's real IMessage pointer
@@ -359,6 +361,8 @@ namespace AddinExpress.AddIns.Common.OL
 					Marshal.Release(pMessage);
 				if(iUnk != IntPtr.Zero)
 					Marshal.Release(iUnk);				
+				if(initialized)
+					MAPI.MAPIUninitialize();
 			}
 			return strHeader;
 		}
@@ -378,9 +382,10 @@ namespace AddinExpress.AddIns.Common.OL
 			IntPtr pPropValue = IntPtr.Zero;
 			IntPtr iUnk = IntPtr.Zero;
 			IntPtr pMessage = IntPtr.Zero;
+			bool initialized = false;
 			try
 			{
-				MAPI.MAPIInitialize(IntPtr.Zero);
+				initialized = MAPI.MAPIInitialize(IntPtr.Zero) == 0;
 				iUnk = Marshal.GetIUnknownForObject(oMAPIObject);
 					
 				// query for it's real IMessage pointer
@@ -398,7 +403,7 @@ namespace AddinExpress.AddIns.Common.OL
 					MAPI.SPropValue spvPropValue = 
 						(MAPI.SPropValue)Marshal.PtrToStructure(pPropValue, 
 						typeof(MAPI.SPropValue));
-					if(spvPropValue.Value == 0)
+					if(spvPropValue.Value != 0)
 						bValue = true;
 					else
 						bValue = false;
@@ -414,6 +419,8 @@ namespace AddinExpress.AddIns.Common.OL
 					Marshal.Release(pMessage);
 				if(iUnk != IntPtr.Zero)
 					Marshal.Release(iUnk);				
+				if(initialized)
+					MAPI.MAPIUninitialize();
 			}
 			return bValue;
 		}

@@ -13,7 +13,7 @@ namespace AddinExpress.AddIns.Common.OL {
 			System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo() {
 				Verb = "open",
 				FileName = "hh",
-				Arguments = String.IsNullOrEmpty(helpTopic) ? helpFile : helpFile + "::" + helpTopic,
+				Arguments = "\"" + (String.IsNullOrEmpty(helpTopic) ? helpFile : helpFile + "::" + helpTopic) + "\"",
 				UseShellExecute = false,
 				WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal
 			});

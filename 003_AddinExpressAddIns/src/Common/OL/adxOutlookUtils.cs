@@ -112,7 +112,7 @@ namespace AddinExpress.AddIns.Common.OL {
       
 			if (_appVersion >= OutlookVersion.OUTLOOK_2010)
 			{
-				RegistryKey regkey = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\Office\{0}\Outlook", Version), false);
+				RegistryKey regkey = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\Office\{0}.0\Outlook", sVersion), false);
 				string bitness = string.Empty;
 				if (regkey != null)
 				{

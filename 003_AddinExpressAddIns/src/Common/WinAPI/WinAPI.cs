@@ -413,7 +413,7 @@ namespace AddinExpress.AddIns.Common.WinAPI
         /// Queues the message and returns at once without waiting for it to be processed; false
         /// means it could not be queued.
         /// </summary>
-        [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError=true)]
+        [DllImport("user32.dll", CharSet = CharSet.Ansi, SetLastError=true)]
         public static extern bool PostMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError=true)]
