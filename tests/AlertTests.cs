@@ -42,9 +42,9 @@ namespace ImportantMail.Tests
             }
         }
 
-        private string EntryID(string subject)
+        private string EntryID(string subject, Items inbox = null)
         {
-            Items inbox = store.Inbox;
+            inbox = inbox ?? store.Inbox;
             for (int i = 1; i <= inbox.Count; i++)
             {
                 MailItemClass item = inbox[i] as MailItemClass;
@@ -106,6 +106,7 @@ namespace ImportantMail.Tests
             string work = module.OutlookApp.Session.Folders[2].EntryID; // stores in name order: Personal Folders, Work
             AddinSettings.AddExcludedStorage(work);
             store.Write("Work/Inbox", "2.eml", "Carl <carl@example.org>", "Invoice 2", DateTime.Now);
+            module.SyncComponent.OutlookApplication_NewMailEx(EntryID("Invoice 2", module.OutlookApp.Session.Folders[2].Folders[1].Items));
             store.Write("Personal Folders/Inbox", "1.eml", "Mail Delivery <postmaster@example.org>", "Undeliverable", DateTime.Now,
                 "X-Message-Class: REPORT.IPM.Note.NDR\n");
             store.Write("Personal Folders/Inbox", "3.eml", "Carl <carl@example.org>", "Invoice 4", DateTime.Now);
