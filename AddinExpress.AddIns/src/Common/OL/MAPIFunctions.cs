@@ -21,7 +21,7 @@ namespace AddinExpress.AddIns.Common.OL
 			{
 				pLocalMapiObject = Marshal.GetIUnknownForObject(oMAPIObject);					
 				int iHRPropValue = MAPI.HrGetOneProp(pLocalMapiObject, 
-					0x1000001Eu, out pPropValue);
+					MAPI.PR_BODY, out pPropValue);
 				if (iHRPropValue == 0)
 				{					
 					MAPI.SPropValue spvPropValue = 
@@ -50,7 +50,7 @@ namespace AddinExpress.AddIns.Common.OL
 			{
 				pLocalMapiObject = Marshal.GetIUnknownForObject(oMAPIObject);					
 				int iHRPropValue = MAPI.HrGetOneProp(pLocalMapiObject, 
-						0x007D001Eu, 
+						MAPI.PR_TRANSPORT_MESSAGE_HEADERS, 
 						out pPropValue);
 				if (iHRPropValue == 0)
 				{						
@@ -82,7 +82,7 @@ namespace AddinExpress.AddIns.Common.OL
 			{
 				pLocalMapiObject = Marshal.GetIUnknownForObject(oMAPIObject);					
 				int iHRPropValue = MAPI.HrGetOneProp(pLocalMapiObject, 
-					0x0E060040u, out pPropValue);
+					MAPI.PR_MESSAGE_DELIVERY_TIME, out pPropValue);
 				if (iHRPropValue == 0)
 				{					
 					MAPI.SPropValue spvPropValue = 
@@ -137,7 +137,7 @@ namespace AddinExpress.AddIns.Common.OL
 					MAPI.MAPIAllocateBuffer(16, out pLookupRestriction);
 					IntPtr pAdrList = Marshal.AllocHGlobal(16);
 
-					Marshal.WriteInt32(pLookupRestriction, 0x3001001E);
+					Marshal.WriteInt32(pLookupRestriction, (int)MAPI.PR_DISPLAY_NAME);
 					Marshal.WriteInt32(new IntPtr(pLookupRestriction.ToInt32() + 4), 0);
 					pEntryIDPropTagRestriction = Marshal.StringToHGlobalAnsi(exchangeAddress);
 					Marshal.WriteInt64(new IntPtr(pLookupRestriction.ToInt32() + 8), 
@@ -152,7 +152,7 @@ namespace AddinExpress.AddIns.Common.OL
 					try
 					{
 						int iHRResolveName = addrbook.ResolveName(0, 
-							8, 
+							MAPI.MAPI_DIALOG, 
 							null, 
 							pAdrList);
 						if (iHRResolveName == 0)
@@ -171,7 +171,7 @@ namespace AddinExpress.AddIns.Common.OL
 									Marshal.PtrToStructure(new IntPtr(pLocalAdrEntries.ToInt32() 
 									+ 4*4*i), typeof(MAPI.SPropValue));
 
-								if (spvEntryId.ulPropTag == 0x0FFF0102u)
+								if (spvEntryId.ulPropTag == MAPI.PR_ENTRYID)
 								{   // got it!
 									IntPtr pContact = IntPtr.Zero;
 									IntPtr pEmailAddressesContact = IntPtr.Zero;
@@ -274,7 +274,7 @@ namespace AddinExpress.AddIns.Common.OL
 								if(mapiSession != null)
 								{
 									IntPtr pAdrBook = IntPtr.Zero;
-									mapiSession.OpenAddressBook(0, IntPtr.Zero, 1, out pAdrBook);
+									mapiSession.OpenAddressBook(0, IntPtr.Zero, MAPI.AB_NO_DIALOG, out pAdrBook);
 									if(pAdrBook != IntPtr.Zero)
 									{
 										try
