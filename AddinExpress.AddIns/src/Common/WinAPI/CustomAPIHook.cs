@@ -32,13 +32,13 @@ namespace AddinExpress.AddIns.Common.WinAPI
         /// </summary>
         public CustomAPIHook(IntPtr HandleWindowOfThread)
         {
-            uint idThread;
+            uint processId;
             // The return value is the thread that created the window; it becomes the hook's target
             // thread, so only messages sent to that thread's windows are seen.
-            int result = (int)WinAPI.GetWindowThreadProcessId(HandleWindowOfThread,out idThread);
+            int threadId = (int)WinAPI.GetWindowThreadProcessId(HandleWindowOfThread,out processId);
             
             CallbackDelegate = new WinAPI.HookProc(CallbackFunction);
-            HookHandle = WinAPI.SetWindowsHookEx(WinAPI.HookType.WH_CALLWNDPROC, CallbackDelegate, IntPtr.Zero, result);
+            HookHandle = WinAPI.SetWindowsHookEx(WinAPI.HookType.WH_CALLWNDPROC, CallbackDelegate, IntPtr.Zero, threadId);
         }
 
 
