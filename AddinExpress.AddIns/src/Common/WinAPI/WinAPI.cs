@@ -702,7 +702,7 @@ namespace AddinExpress.AddIns.Common.WinAPI
 	    public static extern int GetClassName(IntPtr hwnd, [In][Out] StringBuilder lpClassName, int nMaxCount);
 
         [DllImport("user32.dll")]
-        public static extern int GetWindowText(IntPtr hwnd, [In][Out] StringBuilder lpClassName, int nMaxCount);
+        public static extern int GetWindowText(IntPtr hwnd, [In][Out] StringBuilder lpString, int nMaxCount);
 
         /// <summary>
         /// True in a 64-bit process, where IntPtr is 8 bytes; it decides whether the Ptr entry
@@ -736,8 +736,7 @@ namespace AddinExpress.AddIns.Common.WinAPI
         /// </summary>
         public static Rectangle GetRect(RECT fRect)
         {
-            Rectangle f = new Rectangle(fRect.Left, fRect.Top, fRect.Right - fRect.Left, fRect.Bottom - fRect.Top);
-            return f;
+            return new Rectangle(fRect.Left, fRect.Top, fRect.Right - fRect.Left, fRect.Bottom - fRect.Top);
         }
 
         /// <summary>
