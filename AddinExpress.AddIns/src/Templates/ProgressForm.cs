@@ -375,7 +375,7 @@ namespace AddinExpress.AddIns.Templates
 			base.WndProc (ref m);
 			if (m.Msg == MsgProgressCommand)
 			{
-				switch((ProgressCommand)(int)(IntPtr)m.WParam)
+				switch((ProgressCommand)(int)m.WParam)
 				{
 					case ProgressCommand.cmdParamChanged:
 						if (m.LParam != IntPtr.Zero)
