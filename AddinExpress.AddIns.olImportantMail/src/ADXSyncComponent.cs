@@ -98,7 +98,7 @@ namespace AddinExpress.AddIns.olImportantMail {
                 LatestSyncItems.Load();
                 OutlookApplication = (AddinExpress.MSO.ADXAddinModule.CurrentInstance as AddinModule).OutlookApp;
                 OutlookApplicationClass = OutlookApplication as Outlook.ApplicationClass;
-                OutboxFoldersIDs = GetAllOutboxFoldersIDs((OutlookApplication));
+                OutboxFoldersIDs = GetAllOutboxFoldersIDs(OutlookApplication);
                 InitializeTimers();
             }
         }
@@ -398,7 +398,7 @@ namespace AddinExpress.AddIns.olImportantMail {
         public void DoSync(bool ChangeDateTime) {
             if (!SyncStopped || PrefatorySync) {
                 AddinExpress.OL.Log.AddMessage(" #### ADXSyncComponent.DoSync start");
-                RestrictAllOutlookFolders((OutlookApplication));
+                RestrictAllOutlookFolders(OutlookApplication);
                 if (NewItemsCollection != null) {
                     int ItemsCount = NewItemsCollection.Count;
                     for (int i = 0; i < ItemsCount; i++) {
@@ -464,7 +464,7 @@ namespace AddinExpress.AddIns.olImportantMail {
                             Outlook.MAPIFolder f = null;
                             for (int i = 1; i <= foldersCount; i++) {
                                 try {
-                                    f = (Outlook.MAPIFolder)ofs[i];
+                                    f = ofs[i];
                                     if (f != null) {
                                         Outlook.Folders fs = null;
                                         try {
@@ -474,7 +474,7 @@ namespace AddinExpress.AddIns.olImportantMail {
                                                 int innerCount = fs.Count;
                                                 for (int j = 1; j <= innerCount; j++) {
                                                     try {
-                                                        fff = (Outlook.MAPIFolder)fs[j];
+                                                        fff = fs[j];
                                                         // The name match is case-sensitive and
                                                         // culture-aware. The break stops after the first
                                                         // match in a store, and the finally block still
@@ -547,13 +547,13 @@ namespace AddinExpress.AddIns.olImportantMail {
                 try {
                     items = olFolder.Items;
                     if (items != null) {
-                        bois = ((Outlook._Items)(items)).Restrict(Filter);
+                        bois = items.Restrict(Filter);
                         if (bois != null) {
-                            int Count = ((Outlook._Items)(bois)).Count;
+                            int Count = bois.Count;
                             for (int i = 1; i <= Count; i++) {
                                 object boi = null;
                                 try {
-                                    boi = ((Outlook._Items)(bois))[i];
+                                    boi = bois[i];
                                     if (boi != null) {
                                         // skip sent items
                                         if (!IsSentItem(boi)) {
@@ -618,7 +618,7 @@ namespace AddinExpress.AddIns.olImportantMail {
                 for (int i = 1; i <= Count; i++) {
                     Outlook.MAPIFolder olFolder = null;
                     try {
-                        olFolder = (Outlook.MAPIFolder)olFolders[i];
+                        olFolder = olFolders[i];
                         if (AddinSettings.ContainsExcludedStorage(olFolder.EntryID)) {
                             continue;
                         }
