@@ -448,16 +448,16 @@ namespace AddinExpress.AddIns.olImportantMail {
             AddinExpress.OL.Log.AddMessage(" #### ADXSyncComponent.GetAllOutboxFoldersIDs");
             List<string> result = new List<string>();
             Outlook.NameSpace ns = null;
-            Outlook.MAPIFolder Inbox = null;
+            Outlook.MAPIFolder Outbox = null;
             Outlook.Folders ofs = null;
             try {
                 ns = OutlookApp.GetNamespace("MAPI");
-                string InboxName = string.Empty;
+                string OutboxName = string.Empty;
                 if (ns != null) {
-                    Inbox = ns.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderOutbox);
-                    if (Inbox != null) {
-                        InboxName = Inbox.Name;
-                        result.Add(Inbox.EntryID);
+                    Outbox = ns.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderOutbox);
+                    if (Outbox != null) {
+                        OutboxName = Outbox.Name;
+                        result.Add(Outbox.EntryID);
                         ofs = ns.Folders;
                         if (ofs != null) {
                             int foldersCount = ofs.Count;
@@ -470,26 +470,26 @@ namespace AddinExpress.AddIns.olImportantMail {
                                         try {
                                             fs = f.Folders;
                                             if (fs != null) {
-                                                Outlook.MAPIFolder fff = null;
+                                                Outlook.MAPIFolder subFolder = null;
                                                 int innerCount = fs.Count;
                                                 for (int j = 1; j <= innerCount; j++) {
                                                     try {
-                                                        fff = fs[j];
+                                                        subFolder = fs[j];
                                                         // The name match is case-sensitive and
                                                         // culture-aware. The break stops after the first
                                                         // match in a store, and the finally block still
                                                         // releases the matched folder.
-                                                        if (fff != null && String.Compare(fff.Name, InboxName) == 0) {
-                                                            if (!result.Contains(fff.EntryID)) {
-                                                                result.Add(fff.EntryID);
+                                                        if (subFolder != null && String.Compare(subFolder.Name, OutboxName) == 0) {
+                                                            if (!result.Contains(subFolder.EntryID)) {
+                                                                result.Add(subFolder.EntryID);
                                                             }
                                                             break;
                                                         }
                                                     } finally {
-                                                        if (fff != null) {
-                                                            System.Runtime.InteropServices.Marshal.ReleaseComObject(fff);
+                                                        if (subFolder != null) {
+                                                            System.Runtime.InteropServices.Marshal.ReleaseComObject(subFolder);
                                                         }
-                                                        fff = null;
+                                                        subFolder = null;
                                                     }
                                                 }
                                             }
@@ -512,10 +512,10 @@ namespace AddinExpress.AddIns.olImportantMail {
                     }
                 }
             } finally {
-                if (Inbox != null) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Inbox);
+                if (Outbox != null) {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Outbox);
                 }
-                Inbox = null;
+                Outbox = null;
                 if (ns != null) {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(ns);
                 }
