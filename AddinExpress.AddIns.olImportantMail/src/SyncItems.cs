@@ -303,16 +303,16 @@ namespace AddinExpress.AddIns.olImportantMail
 
                         XmlElement node = ndoc.CreateElement("item");
 
-                        XmlAttribute attr2;
-                        attr2 = ndoc.CreateAttribute("receivedtime");
-                        attr2.Value = i.ReceivedTime.ToBinary().ToString();
-                        node.Attributes.Append(attr2);
-                        attr2 = ndoc.CreateAttribute("accountid");
-                        attr2.Value = i.AccountID;
-                        node.Attributes.Append(attr2);
-                        attr2 = ndoc.CreateAttribute("sendersubj");
-                        attr2.Value = i.SenderSubject;
-                        node.Attributes.Append(attr2);
+                        XmlAttribute attr;
+                        attr = ndoc.CreateAttribute("receivedtime");
+                        attr.Value = i.ReceivedTime.ToBinary().ToString();
+                        node.Attributes.Append(attr);
+                        attr = ndoc.CreateAttribute("accountid");
+                        attr.Value = i.AccountID;
+                        node.Attributes.Append(attr);
+                        attr = ndoc.CreateAttribute("sendersubj");
+                        attr.Value = i.SenderSubject;
+                        node.Attributes.Append(attr);
 
                         // The EntryID goes in the element text and the other fields go in
                         // attributes, the same layout Load expects.
@@ -741,8 +741,7 @@ namespace AddinExpress.AddIns.olImportantMail
             DateTime temp;
             // Starts from one day after DateTime.MinValue, so an account without items gets a
             // value that will not win the later-than test in SetSyncTimes.
-            DateTime current = DateTime.MinValue;
-            temp = current.AddDays(1);
+            temp = DateTime.MinValue.AddDays(1);
             foreach (SyncItem i in Items)
             {
                 if (i.AccountID == accountID && temp < i.ReceivedTime)
