@@ -44,7 +44,7 @@ namespace AddinExpress.AddIns.olImportantMail
         /// </summary>
         private static int GetSizeFromDpiInt(Graphics g, int BaseSize)
         {
-            float size = BaseSize * (((float)g.DpiX) / 96.0F);
+            float size = BaseSize * (g.DpiX / 96.0F);
             return Convert.ToInt32(size);
         }
 
@@ -517,7 +517,7 @@ namespace AddinExpress.AddIns.olImportantMail
             if (ActivePage == TabPages.Rules)
             {
                 Rectangle p = ResourcesManager.GetSkinPart(SkinParts.BottomTabBg);
-                Rectangle r = new Rectangle(Bounds.X, Bounds.Bottom - GetSizeFromDpiInt(g, 51), Bounds.Width, GetSizeFromDpiInt(g, 51));
+                Rectangle r = new Rectangle(Bounds.X, Bounds.Bottom - GetSizeFromDpiInt(g, Consts.TabRulesAddPaneHeight), Bounds.Width, GetSizeFromDpiInt(g, Consts.TabRulesAddPaneHeight));
                 g.DrawImage(ResourcesManager.GetSkinBmp(Skin), r, p, GraphicsUnit.Pixel);
 
                 Bounds = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height - r.Height - 1);
@@ -571,7 +571,7 @@ namespace AddinExpress.AddIns.olImportantMail
             {
                 // An active tab is drawn 10 logical pixels taller at the bottom. Its skin corners
                 // still use native size.
-                Bounds = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height + GetSizeFromDpiInt(g, 10));
+                Bounds = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height + GetSizeFromDpiInt(g, Consts.TabHeightPlusActive));
             }
 
             Rectangle q = ResourcesManager.GetSkinPart(SkinParts.TopLeftTab);
@@ -731,7 +731,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 // Removes the same bottom strip (51 logical pixels plus one) that
                 // DrawTabBackground reserves on the Rules page, so the hint is centred in the
                 // framed area above it.
-                Rectangle p = new Rectangle(Bounds.X, Bounds.Bottom - GetSizeFromDpiInt(g, 51), Bounds.Width, GetSizeFromDpiInt(g, 51));
+                Rectangle p = new Rectangle(Bounds.X, Bounds.Bottom - GetSizeFromDpiInt(g, Consts.TabRulesAddPaneHeight), Bounds.Width, GetSizeFromDpiInt(g, Consts.TabRulesAddPaneHeight));
                 Bounds = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height - p.Height - 1);
             }
 
@@ -805,11 +805,11 @@ namespace AddinExpress.AddIns.olImportantMail
             // skin.
             if (!Yellow)
             {
-                EditionImageRectangle.X += GetSizeFromDpiInt(g, 125);
+                EditionImageRectangle.X += GetSizeFromDpiInt(g, Consts.HalloweenImageOffset);
             }
             else
             {
-                EditionImageRectangle.X += GetSizeFromDpiInt(g, 15);
+                EditionImageRectangle.X += GetSizeFromDpiInt(g, Consts.HalloweenImageYellowOffset);
             }
 
             // The glow is drawn only if the moved rectangle contains the top-right point of
