@@ -94,7 +94,7 @@ namespace AddinExpress.AddIns.olImportantMail
 					ScrollableControl.AutoScrollMinSize = new Size(0, 0);
 					// At 144 DPI the minimum becomes 600 x 48 (400 * 1.5, 32 * 1.5).
 					if(mainControls != null)
-						mainControls.MinimumSize = new System.Drawing.Size(this.GetSizeFromDpiInt(400), this.GetSizeFromDpiInt(32));
+						mainControls.MinimumSize = new System.Drawing.Size(this.GetSizeFromDpiInt(Consts.OutlookPaneMinimumWidth), this.GetSizeFromDpiInt(Consts.OutlookPaneMinimizedHeight));
 					// Hide and Show run only when the splitter behaviour actually changes, so
 					// setting the same state again causes no flicker.
 					if(Item.Splitter != ADXOlSplitterBehavior.adxNotResizable)
@@ -103,7 +103,7 @@ namespace AddinExpress.AddIns.olImportantMail
 						this.Hide();
 						this.Show();
 					}
-					this.Height = this.GetSizeFromDpiInt(32);
+					this.Height = this.GetSizeFromDpiInt(Consts.OutlookPaneMinimizedHeight);
 				}
 				else
 				{
@@ -124,11 +124,11 @@ namespace AddinExpress.AddIns.olImportantMail
 					if(AddinSettings.OutlookPaneMaximizedHeight == 300)
 						NewHeight = this.GetSizeFromDpiInt (DpiX, AddinSettings.OutlookPaneMaximizedHeight);
 					this.Height = NewHeight;
-					this.ScrollableControl.AutoScrollMinSize = new System.Drawing.Size(this.GetSizeFromDpiInt(400), this.GetSizeFromDpiInt(300) - this.GetSizeFromDpiInt(17));
+					this.ScrollableControl.AutoScrollMinSize = new System.Drawing.Size(this.GetSizeFromDpiInt(Consts.OutlookPaneMinimumWidth), this.GetSizeFromDpiInt(Consts.OutlookPaneMinimumHeight) - this.GetSizeFromDpiInt(Consts.OutlookPaneScrollHeight));
 					this.ScrollableControl.AutoScroll = true;
 					
 					if(mainControls != null)
-						mainControls.MinimumSize = new System.Drawing.Size(this.GetSizeFromDpiInt(400), this.GetSizeFromDpiInt(300));
+						mainControls.MinimumSize = new System.Drawing.Size(this.GetSizeFromDpiInt(Consts.OutlookPaneMinimumWidth), this.GetSizeFromDpiInt(Consts.OutlookPaneMinimumHeight));
 				}
 				this.AddinSet = false;
 				// Persisting the state lets OutlookPane_ADXAfterFormShow restore it in the next
@@ -189,7 +189,7 @@ namespace AddinExpress.AddIns.olImportantMail
 			// A drag that would make the pane smaller than the scaled 300 minimum is cancelled. It
 			// is allowed if the current height is already no larger than the new one, so a short
 			// pane can still grow.
-			if(newSize.Height < (this.GetSizeFromDpiInt(300)) / this.AutoScaleFactor.Height)
+			if(newSize.Height < (this.GetSizeFromDpiInt(Consts.OutlookPaneMinimumHeight)) / this.AutoScaleFactor.Height)
 				if(this.Height - e.NewRegionSize.Height > 0)
 					e.Cancel = true;
 
