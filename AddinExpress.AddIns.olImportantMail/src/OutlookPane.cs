@@ -150,12 +150,12 @@ namespace AddinExpress.AddIns.olImportantMail
 		{
 			// Scales a size given at 96 DPI to the device DPI. For example, 32 at 120 DPI gives
 			// 40, and Convert.ToInt32 rounds halves to even.
-			float t = (float)BaseSize * ((float)g.DpiX / (float)96);
+			float t = (float)BaseSize * (g.DpiX / (float)96);
 			return Convert.ToInt32(t);
 		}
 		private int GetSizeFromDpiInt(float DpiX, int BaseSize)
 		{
-			float t = (float)BaseSize * ((float)DpiX / (float)96);
+			float t = (float)BaseSize * (DpiX / (float)96);
 			return Convert.ToInt32(t);
 		}
 
@@ -229,12 +229,12 @@ namespace AddinExpress.AddIns.olImportantMail
 			}
 			// Visibility order: the stored flag, forced on by unread alerts, then forced off by
 			// ClosedForcibly, which wins over unread alerts. The result is written back to Reg.
-			bool volts = AddinModule.CurrentInstance.Reg.PaneVisible;
+			bool ShowPane = AddinModule.CurrentInstance.Reg.PaneVisible;
 			if(AddinModule.CurrentInstance.UnreadCount > 0)
-				volts = true;
+				ShowPane = true;
 			if(AddinModule.CurrentInstance.ClosedForcibly)
-				volts = false;
-			if (!volts)
+				ShowPane = false;
+			if (!ShowPane)
 			{
 				this.Visible = false;
 				AddinModule.CurrentInstance.ChangeButtonsState(false);
