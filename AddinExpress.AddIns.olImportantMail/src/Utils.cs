@@ -93,7 +93,7 @@ namespace AddinExpress.AddIns.olImportantMail
           {
               try
               {
-                  ns = ((AddinModule)(AddinModule.CurrentInstance)).OutlookApp.GetNamespace("MAPI");
+                  ns = AddinModule.CurrentInstance.OutlookApp.GetNamespace("MAPI");
                   if (ns != null)
                   {
                       // No store ID is passed; the as cast turns any non-mail item into null
@@ -165,7 +165,7 @@ namespace AddinExpress.AddIns.olImportantMail
           IsExchange = false;
           try
           {
-              if (MailItem != null && ((AddinModule)(AddinModule.CurrentInstance)).HostMajorVersion >= 11)
+              if (MailItem != null && AddinModule.CurrentInstance.HostMajorVersion >= 11)
               {
                   string senderMailAddrType = MailItem.GetType().InvokeMember("SenderEmailType",
                       System.Reflection.BindingFlags.GetProperty,
@@ -182,7 +182,7 @@ namespace AddinExpress.AddIns.olImportantMail
                           null,
                           MailItem,
                           new object[] { }).ToString();                      
-                      ns = ((AddinModule)(AddinModule.CurrentInstance)).OutlookApp.GetNamespace("MAPI");
+                      ns = AddinModule.CurrentInstance.OutlookApp.GetNamespace("MAPI");
                       if (ns != null)
                       {
                           recipient = ns.CreateRecipient(senderAddr);
@@ -195,13 +195,13 @@ namespace AddinExpress.AddIns.olImportantMail
                                   // MAPIFunctions.GetSMTPAddressViaOutlookObjectModel; older hosts
                                   // read a MAPI property of the entry's MAPIOBJECT through
                                   // GetMAPIProp.
-                                  if (((AddinModule)(AddinModule.CurrentInstance)).HostMajorVersion >= 14)
+                                  if (AddinModule.CurrentInstance.HostMajorVersion >= 14)
                                   {
                                       result = MAPIFunctions.GetSMTPAddressViaOutlookObjectModel(addEntry);
                                   }
                                   else
                                   {
-                                      result = MAPIFunctions.GetMAPIProp(addEntry.MAPIOBJECT, 0x39FE001E);
+                                      result = MAPIFunctions.GetMAPIProp(addEntry.MAPIOBJECT, MAPI.PR_SMTP_ADDRESS);
                                   }
                               }
                           }
