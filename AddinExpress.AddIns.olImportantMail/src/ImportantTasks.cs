@@ -834,13 +834,13 @@ namespace AddinExpress.AddIns.olImportantMail
 
             // The Outlook application object belongs to the add-in module and is not released
             // here; only the namespace and the item obtained below are.
-            Microsoft.Office.Interop.Outlook._Application item = (ADXAddinModule.CurrentInstance as AddinModule).OutlookApp;
+            Microsoft.Office.Interop.Outlook._Application outlookApp = (ADXAddinModule.CurrentInstance as AddinModule).OutlookApp;
             NameSpace ns = null;
             object liObj = null;
 
             try
             {
-                ns = item.GetNamespace("MAPI");
+                ns = outlookApp.GetNamespace("MAPI");
 
                 if (ns != null)
                 {
