@@ -116,7 +116,7 @@ namespace AddinExpress.AddIns.olImportantMail
             Outlook.MAPIFolder fl = null;
             try
             {
-              fl = (Outlook.MAPIFolder)ff[i];
+              fl = ff[i];
               if (fl != null)
                 storages.Add(new OutlookStorage(fl.EntryID, fl.Name));
             }
