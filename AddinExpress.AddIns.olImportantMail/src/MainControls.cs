@@ -342,7 +342,7 @@ namespace AddinExpress.AddIns.olImportantMail
         /// </summary>
         private int GetSizeFromDpiInt(Graphics g, int BaseSize)
         {
-            float returnSize = (float)BaseSize * ((float)g.DpiX / 96);
+            float returnSize = BaseSize * (g.DpiX / 96);
             return Convert.ToInt32(returnSize);
         }
 
@@ -525,12 +525,12 @@ namespace AddinExpress.AddIns.olImportantMail
                 Rectangle skinBmp = ResourcesManager.GetSkinPart(SkinParts.IconImage);
                 // Centres the scaled skin icon inside IconRectangle, shifted 1 pixel right. Only
                 // its X is used, as the left end of the caption underline.
-                Rectangle iconImageRectangle = new Rectangle(this.IconRectangle.X + Convert.ToInt32((this.IconRectangle.Width - GetSizeFromDpiInt(e.Graphics, skinBmp.Width)) / 2) + 1, this.IconRectangle.Y + Convert.ToInt32((this.IconRectangle.Height - GetSizeFromDpiInt(e.Graphics, skinBmp.Height)) / 2), GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
+                Rectangle iconImageRectangle = new Rectangle(this.IconRectangle.X + (this.IconRectangle.Width - GetSizeFromDpiInt(e.Graphics, skinBmp.Width)) / 2 + 1, this.IconRectangle.Y + (this.IconRectangle.Height - GetSizeFromDpiInt(e.Graphics, skinBmp.Height)) / 2, GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
 
                 skinBmp = ResourcesManager.GetSkinPart(SkinParts.CloseButton);
                 // Starts 6 pixels inside the close button. Only its Right edge is used, as the
                 // right end of the caption underline; its Y is not read.
-                Rectangle closeRectangle = new Rectangle(this.CloseButtonRectangle.X + GetSizeFromDpiInt(e.Graphics, 6), this.CloseButtonRectangle.Y + Convert.ToInt32((this.Bounds.Height - GetSizeFromDpiInt(e.Graphics,skinBmp.Height)) / 2), GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
+                Rectangle closeRectangle = new Rectangle(this.CloseButtonRectangle.X + GetSizeFromDpiInt(e.Graphics, 6), this.CloseButtonRectangle.Y + (this.Bounds.Height - GetSizeFromDpiInt(e.Graphics,skinBmp.Height)) / 2, GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
 
                 AddinPainter.DrawMaximizedPaneBackground(this.DisplayRectangle, e.Graphics, skin, isHighlighted);
 
@@ -1837,7 +1837,7 @@ namespace AddinExpress.AddIns.olImportantMail
                         {
                             skinBmp = ResourcesManager.GetSkinPart(SkinParts.UnreadNodeIco);
                         }
-                        Rectangle leftIconRectangle = new Rectangle(cellRectangle.X + GetSizeFromDpiInt(e.Graphics, 8), cellRectangle.Y + Convert.ToInt32((cellRectangle.Height - GetSizeFromDpiInt(e.Graphics, skinBmp.Height)) / 2), GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
+                        Rectangle leftIconRectangle = new Rectangle(cellRectangle.X + GetSizeFromDpiInt(e.Graphics, 8), cellRectangle.Y + (cellRectangle.Height - GetSizeFromDpiInt(e.Graphics, skinBmp.Height)) / 2, GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
                         e.Graphics.DrawImage(ResourcesManager.GetSkinBmp(skin), leftIconRectangle, skinBmp, GraphicsUnit.Pixel);
                         // Text starts after the 8 margin, the 6 gap and a 16-wide icon slot. That
                         // is 30 at 96 DPI and 45 at 144 DPI.
@@ -1848,7 +1848,7 @@ namespace AddinExpress.AddIns.olImportantMail
                         int size = 12;
                         // The check box is drawn 8 in from the cell's left and vertically centred
                         // in the row strip.
-                        Rectangle checkRectangle = new Rectangle(cellRectangle.X + GetSizeFromDpiInt(e.Graphics, 8), cellRectangle.Y + Convert.ToInt32((cellRectangle.Height - size) / 2), size, size);
+                        Rectangle checkRectangle = new Rectangle(cellRectangle.X + GetSizeFromDpiInt(e.Graphics, 8), cellRectangle.Y + (cellRectangle.Height - size) / 2, size, size);
 
                         DevExpress.Utils.Drawing.SkinCheckObjectPainter painter = new DevExpress.Utils.Drawing.SkinCheckObjectPainter(DevExpress.LookAndFeel.UserLookAndFeel.Default);
                         DevExpress.Utils.Drawing.CheckObjectInfoArgs args = new DevExpress.Utils.Drawing.CheckObjectInfoArgs(DevExpress.Utils.AppearanceObject.ControlAppearance);
@@ -1922,7 +1922,7 @@ namespace AddinExpress.AddIns.olImportantMail
                     {
                         skinBmp = ResourcesManager.GetSkinPart(SkinParts.DeleteRowIcoOver);
                     }
-                    Rectangle deleteRectangle = new Rectangle(cellRectangle.Right - GetSizeFromDpiInt(e.Graphics, skinBmp.Width) - GetSizeFromDpiInt(e.Graphics, 10), cellRectangle.Y + Convert.ToInt32((cellRectangle.Height - GetSizeFromDpiInt(e.Graphics, skinBmp.Height)) / 2), GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
+                    Rectangle deleteRectangle = new Rectangle(cellRectangle.Right - GetSizeFromDpiInt(e.Graphics, skinBmp.Width) - GetSizeFromDpiInt(e.Graphics, 10), cellRectangle.Y + (cellRectangle.Height - GetSizeFromDpiInt(e.Graphics, skinBmp.Height)) / 2, GetSizeFromDpiInt(e.Graphics, skinBmp.Width), GetSizeFromDpiInt(e.Graphics, skinBmp.Height));
                     e.Graphics.DrawImage(ResourcesManager.GetSkinBmp(skin), deleteRectangle, skinBmp, GraphicsUnit.Pixel);
                 }
                 e.Handled = true;
@@ -2033,7 +2033,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 if ((hitInfo.Column.FieldName == "Delete") || (hitInfo.Column.FieldName == "DeleteRule"))
                 {
                     int size = GetSizeFromDpiInt(16);
-                    Rectangle deleteRectangle = new Rectangle(hitInfo.Bounds.Right - GetSizeFromDpiInt(8) - size, hitInfo.Bounds.Y + Convert.ToInt32((hitInfo.Bounds.Height - size) / 2), size, size);
+                    Rectangle deleteRectangle = new Rectangle(hitInfo.Bounds.Right - GetSizeFromDpiInt(8) - size, hitInfo.Bounds.Y + (hitInfo.Bounds.Height - size) / 2, size, size);
                     if (deleteRectangle.Contains(hitInfo.MousePoint))
                     {
                         MouseOverNodeCellDelete = hitInfo.Node;
@@ -2055,7 +2055,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 {
                     MouseOverNodeCellDelete = null;
                     int size = GetSizeFromDpiInt(12);
-                    Rectangle checkRectangle = new Rectangle(hitInfo.Bounds.X + GetSizeFromDpiInt(8), hitInfo.Bounds.Y + Convert.ToInt32((hitInfo.Bounds.Height - size) / 2), size, size);
+                    Rectangle checkRectangle = new Rectangle(hitInfo.Bounds.X + GetSizeFromDpiInt(8), hitInfo.Bounds.Y + (hitInfo.Bounds.Height - size) / 2, size, size);
                     if (checkRectangle.Contains(hitInfo.MousePoint))
                     {
                         MouseOverNodeCheck = hitInfo.Node;
@@ -2127,7 +2127,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 else if (hitInfo.Column.FieldName == "CheckBox")
                 {
                     int size = GetSizeFromDpiInt(12);
-                    Rectangle checkRectangle = new Rectangle(hitInfo.Bounds.X + GetSizeFromDpiInt(8), hitInfo.Bounds.Y + Convert.ToInt32((hitInfo.Bounds.Height - size) / 2), size, size);
+                    Rectangle checkRectangle = new Rectangle(hitInfo.Bounds.X + GetSizeFromDpiInt(8), hitInfo.Bounds.Y + (hitInfo.Bounds.Height - size) / 2, size, size);
                     if (checkRectangle.Contains(hitInfo.MousePoint))
                     {
                         hitInfo.Node.Checked = !hitInfo.Node.Checked;
