@@ -1435,14 +1435,14 @@ namespace AddinExpress.AddIns.olImportantMail
             {
                 if (!this.MinMaxTTShown)
                 {
-                    string text1 = "Minimize";
-                    string text2 = "Click to minimize the pane";
+                    string title = "Minimize";
+                    string hint = "Click to minimize the pane";
                     if (Minimized)
                     {
-                        text1 = "Maximize";
-                        text2 = "Click to maximize the pane";
+                        title = "Maximize";
+                        hint = "Click to maximize the pane";
                     }
-                    toolTipController.ShowHint(text2, text1, DevExpress.Utils.ToolTipLocation.BottomCenter, Control.MousePosition);
+                    toolTipController.ShowHint(hint, title, DevExpress.Utils.ToolTipLocation.BottomCenter, Control.MousePosition);
                     this.MinMaxTTShown = true;
                 }
             }
@@ -1895,17 +1895,17 @@ namespace AddinExpress.AddIns.olImportantMail
                     Font f = new Font(e.Appearance.Font, FontStyle.Bold);
                     int start = "Alert me when an e-mail with the text \"{0}\" arrives".IndexOf("{0}");
                     filter = e.CellText.Substring(start, filter.Length);
-                    string text1 = e.CellText.Substring(0, start);
-                    string text2 = e.CellText.Substring(start + filter.Length);
+                    string prefix = e.CellText.Substring(0, start);
+                    string suffix = e.CellText.Substring(start + filter.Length);
 
-                    e.Appearance.DrawString(e.Cache, text1, textRect, sf);
-                    int width = e.Cache.CalcTextSize(text1, e.Appearance.GetFont(), e.Appearance.GetStringFormat(), e.Bounds.Width).ToSize().Width;
+                    e.Appearance.DrawString(e.Cache, prefix, textRect, sf);
+                    int width = e.Cache.CalcTextSize(prefix, e.Appearance.GetFont(), e.Appearance.GetStringFormat(), e.Bounds.Width).ToSize().Width;
                     textRect = new Rectangle(textRect.X + width, textRect.Y, textRect.Width - width, textRect.Height);
                     e.Appearance.DrawString(e.Cache, filter, textRect, f, e.Appearance.GetForeBrush(e.Cache), sf);
                     width = e.Cache.CalcTextSize(filter, f, e.Appearance.GetStringFormat(), e.Bounds.Width).ToSize().Width;
                     f.Dispose();
                     textRect = new Rectangle(textRect.X + width, textRect.Y, textRect.Width - width, textRect.Height);
-                    e.Appearance.DrawString(e.Cache, text2, textRect, sf);
+                    e.Appearance.DrawString(e.Cache, suffix, textRect, sf);
                 }
                 else
                 {
