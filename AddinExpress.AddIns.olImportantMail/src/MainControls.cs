@@ -2733,12 +2733,12 @@ namespace AddinExpress.AddIns.olImportantMail
         /// </summary>
         private void RulesTree_DragDrop(object sender, DragEventArgs e)
         {
-            string stringStringFormat = string.Empty;
+            string droppedText = string.Empty;
 
             bool fromOutlook = false;
             if (e.Data.GetDataPresent("Object Descriptor"))
             {
-                IO.MemoryStream stream = new IO.MemoryStream();
+                IO.MemoryStream stream;
                 string SourceType = "";
                 stream = (IO.MemoryStream)e.Data.GetData("Object Descriptor");
                 if (stream != null)
@@ -2761,7 +2761,7 @@ namespace AddinExpress.AddIns.olImportantMail
                     fromOutlook = true;
                 }
             }
-            bool isCasted = false;
+            bool hasItemText = false;
             if (fromOutlook)
             {
                 Microsoft.Office.Interop.Outlook.Explorer explorer = null;
@@ -2777,14 +2777,14 @@ namespace AddinExpress.AddIns.olImportantMail
                             int selectionCount = selection.Count;
                             if (selectionCount > 0)
                             {
-                                stringStringFormat = string.Empty;
+                                droppedText = string.Empty;
                                 object item = null;
                                 try
                                 {
                                     // The COM Selection collection is one-based, so index 1 is the
                                     // first selected item.
                                     item = selection[1];
-                                    stringStringFormat += (stringStringFormat != string.Empty ? System.Environment.NewLine + GetStringFromOutlookItem(item) : GetStringFromOutlookItem(item));
+                                    droppedText += (droppedText != string.Empty ? System.Environment.NewLine + GetStringFromOutlookItem(item) : GetStringFromOutlookItem(item));
                                 }
                                 finally
                                 {
@@ -2792,9 +2792,9 @@ namespace AddinExpress.AddIns.olImportantMail
                                         Marshal.ReleaseComObject(item);
                                     item = null;
                                 }
-                                if (stringStringFormat != null && stringStringFormat.Trim() != string.Empty)
+                                if (droppedText != null && droppedText.Trim() != string.Empty)
                                 {
-                                    isCasted = true;
+                                    hasItemText = true;
                                 }
                             }
                         }
@@ -2811,13 +2811,13 @@ namespace AddinExpress.AddIns.olImportantMail
                 }
             }
 
-            if (!isCasted && e.Data.GetDataPresent(DataFormats.StringFormat))
+            if (!hasItemText && e.Data.GetDataPresent(DataFormats.StringFormat))
             {
-                stringStringFormat = e.Data.GetData(DataFormats.StringFormat).ToString();
+                droppedText = e.Data.GetData(DataFormats.StringFormat).ToString();
             }
-            if ((stringStringFormat != null) && (stringStringFormat.Trim() != string.Empty))
+            if ((droppedText != null) && (droppedText.Trim() != string.Empty))
             {
-                AddNewRule(stringStringFormat);
+                AddNewRule(droppedText);
             }
         }
 
