@@ -561,8 +561,8 @@ namespace AddinExpress.AddIns.olImportantMail
                 AddinPainter.DrawTabBackground(this.TabRectangle, e.Graphics, skin, this.ActivePage);
                 AddinPainter.DrawNoString(this.TabRectangle, e.Graphics, skin, this.ActivePage, isAddNew, isAlerts);
                 // The bool marks the active header so DrawTab can draw it raised or selected.
-                AddinPainter.DrawTab(this.AlertsTabRectangle, "Alerts", e.Graphics, skin, (this.ActivePage == TabPages.Alerts ? true : false));
-                AddinPainter.DrawTab(this.RulesTabRectangle, "Rules", e.Graphics, skin, (this.ActivePage == TabPages.Rules ? true : false));
+                AddinPainter.DrawTab(this.AlertsTabRectangle, "Alerts", e.Graphics, skin, this.ActivePage == TabPages.Alerts);
+                AddinPainter.DrawTab(this.RulesTabRectangle, "Rules", e.Graphics, skin, this.ActivePage == TabPages.Rules);
             }
             // These are drawn in both states and use the hover and pressed flags that the mouse
             // handlers keep.
@@ -669,8 +669,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 {
                     foreach (ImportantItem item in Item.Items)
                     {
-                        TreeListNode node = null;
-                        node = AlertsTree.FindNodeByFieldValue("EntryID", item.EntryID);
+                        TreeListNode node = AlertsTree.FindNodeByFieldValue("EntryID", item.EntryID);
                         if (node == null)
                         {
                             node = AlertsTree.AppendNode(null, -1);
@@ -723,8 +722,7 @@ namespace AddinExpress.AddIns.olImportantMail
                 {
                     if (!Item.Cancelled)
                     {
-                        TreeListNode node = null;
-                        node = RulesTree.FindNodeByFieldValue("ID", Item.ID);
+                        TreeListNode node = RulesTree.FindNodeByFieldValue("ID", Item.ID);
                         if (node == null)
                         {
                             node = RulesTree.AppendNode(null, -1);
@@ -1715,8 +1713,7 @@ namespace AddinExpress.AddIns.olImportantMail
             if (e.Column.FieldName == "CheckBox")
             {
                 e.Appearance.DrawBackground(e.Cache, new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width + GetSizeFromDpiInt(e.Graphics, 30), e.Bounds.Height));
-                Rectangle rect = e.CaptionRect;
-                Rectangle rectNewTextBounds = new Rectangle(rect.X, e.CaptionRect.Y, e.CaptionRect.Width + GetSizeFromDpiInt(e.Graphics, 30), e.CaptionRect.Height);
+                Rectangle rectNewTextBounds = new Rectangle(e.CaptionRect.X, e.CaptionRect.Y, e.CaptionRect.Width + GetSizeFromDpiInt(e.Graphics, 30), e.CaptionRect.Height);
                 e.Appearance.DrawString(e.Cache, "Rules", rectNewTextBounds);
             }
             else
@@ -1727,8 +1724,7 @@ namespace AddinExpress.AddIns.olImportantMail
             // The header's inner elements are drawn at an offset from the header's origin, so they
             // line up with the custom background drawn above.
             DevExpress.Utils.Drawing.HeaderObjectInfoArgs args = e.ObjectArgs as DevExpress.Utils.Drawing.HeaderObjectInfoArgs;
-            Rectangle r = e.Bounds;
-            Point pt = new Point(r.X - args.TopLeft.X, e.Bounds.Y - args.TopLeft.Y);
+            Point pt = new Point(e.Bounds.X - args.TopLeft.X, e.Bounds.Y - args.TopLeft.Y);
             args.InnerElements.DrawObjects(args, args.Cache, pt);
             e.Handled = true;
         }
