@@ -665,9 +665,9 @@ namespace AddinExpress.AddIns.olImportantMail
                     return;
                 }
 
-                foreach (ImportantTask Item in Tasks.Items)
+                foreach (ImportantTask Task in Tasks.Items)
                 {
-                    foreach (ImportantItem item in Item.Items)
+                    foreach (ImportantItem item in Task.Items)
                     {
                         TreeListNode node = AlertsTree.FindNodeByFieldValue("EntryID", item.EntryID);
                         if (node == null)
@@ -687,7 +687,7 @@ namespace AddinExpress.AddIns.olImportantMail
                             // message moved later keeps its old folder text until a full refresh.
                             node.SetValue(tlcFolder, Utils.GetMailItemFolderName(item.EntryID));
                             // The Rule column shows the filter text in double quotes.
-                            node.SetValue(tlcRule, "\"" + Item.FilterString + "\"");
+                            node.SetValue(tlcRule, "\"" + Task.FilterString + "\"");
                         }
                     }
                 }
