@@ -2734,9 +2734,8 @@ namespace AddinExpress.AddIns.olImportantMail
             bool fromOutlook = false;
             if (e.Data.GetDataPresent("Object Descriptor"))
             {
-                IO.MemoryStream stream;
                 string SourceType = "";
-                stream = (IO.MemoryStream)e.Data.GetData("Object Descriptor");
+                IO.MemoryStream stream = (IO.MemoryStream)e.Data.GetData("Object Descriptor");
                 if (stream != null)
                 {
                     byte[] raw = stream.ToArray();
